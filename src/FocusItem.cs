@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// The items a focus registration can refer to.
+/// </summary>
+public enum FocusItem {
+	Hat,
+	NeckCloth,
+	Jacket,
+	Magnet,
+	Ski
+}
