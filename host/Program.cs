@@ -1,0 +1,220 @@
+// The host: plays Unity's part. Builds the scene, reads one command a line, runs frames and prints
+// what a player sees and hears.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	static float frameLength = 1f / 60f;
+	static GameObject pressed;
+	static readonly Dictionary<string, int> Args = new Dictionary<string, int> {
+		{ "touch", 2 }, { "move", 2 }, { "click", 1 }, { "slide", 2 }, { "drag", 3 }, { "key", 1 }, { "wait", 1 }, { "fps", 1 } };
+
+	public static int Main(string[] args)
+	{
+		Run(args, Console.In);
+		return 0;
+	}
+
+	public static void Run(string[] args, TextReader input)
+	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		EngineLoop.Reset();
+		frameLength = 1f / 60f;
+		pressed = null;
+		string prefs = "playerprefs.txt";
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] == "--seed") UnityEngine.Random.seed = int.Parse(args[++i]);
+			else if (args[i] == "--prefs") prefs = args[++i];
+		}
+		PlayerPrefs.Load(prefs);
+		SceneBuilder.Build();
+		Step();
+
+		string line;
+		while (!EngineLoop.Quitting && (line = input.ReadLine()) != null)
+		{
+			int hash = line.IndexOf('#');
+			if (hash >= 0) line = line.Substring(0, hash);
+			string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) continue;
+			if (Args.TryGetValue(w[0], out int count) && w.Length <= count)
+			{
+				Console.WriteLine("missing arguments: " + line.Trim());
+				continue;
+			}
+			try
+			{
+				if (!Command(w)) return;
+			}
+			catch (FormatException)
+			{
+				Console.WriteLine("bad number: " + line.Trim());
+			}
+			catch (Exception e)
+			{
+				// A script's exception is printed and the game goes on, as in Unity.
+				Console.WriteLine(e.GetType().Name + ": " + e.Message);
+			}
+		}
+		if (!EngineLoop.Quitting) Application.Quit();
+	}
+
+	// Runs one command; false once the game is to stop.
+	static bool Command(string[] w)
+	{
+		switch (w[0])
+		{
+			case "touch":
+				Press(new Vector2(F(w[1]), F(w[2])));
+				break;
+			case "move":
+				Touch(new Vector2(F(w[1]), F(w[2])), TouchPhase.Moved);
+				Step();
+				break;
+			case "release":
+				if (pressed != null) pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				pressed = null;
+				Input.ClearTouches();
+				Step();
+				break;
+			case "click":
+				Send(w[1], go => go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver));
+				break;
+			case "slide":
+				Send(w[1], go => go.GetComponent<UISlider>().value = F(w[2]));
+				break;
+			case "drag":
+				Send(w[1], go => go.SendMessage("OnDrag", new Vector2(F(w[2]), F(w[3])), SendMessageOptions.DontRequireReceiver));
+				break;
+			case "key":
+				Input.SetKeyUp((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+				Step();
+				break;
+			case "wait":
+				int frames = Mathf.RoundToInt(F(w[1]) / frameLength);
+				for (int i = 0; i < frames && !EngineLoop.Quitting; i++) Step();
+				break;
+			case "fps":
+				frameLength = 1f / F(w[1]);
+				break;
+			case "screen":
+				PrintScreen();
+				break;
+			case "quit":
+				Application.Quit();
+				return false;
+			default:
+				Console.WriteLine("unknown command: " + w[0]);
+				break;
+		}
+		return !EngineLoop.Quitting;
+	}
+
+	static float F(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
+	// One frame; a finger still down stays on the screen (the engine rests it after its first frame).
+	static void Step()
+	{
+		EngineLoop.Frame(frameLength);
+	}
+
+	static void Touch(Vector2 pos, TouchPhase phase)
+	{
+		Input.SetTouch(pos, phase);
+		Input.mousePosition = new Vector3(pos.x, pos.y, 0);
+	}
+
+	// Finger down: NGUI tells the object under it through the UI camera.
+	static void Press(Vector2 pos)
+	{
+		Touch(pos, TouchPhase.Began);
+		RaycastHit hit;
+		pressed = null;
+		if (UI.instance != null && Physics.Raycast(UI.instance.uiCamera.ScreenPointToRay(new Vector3(pos.x, pos.y, 0)), out hit))
+		{
+			pressed = hit.collider.gameObject;
+			pressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		}
+		Step();
+	}
+
+	// The first active object called name (or the shop entry showing that item), then one frame.
+	static void Send(string name, Action<GameObject> action)
+	{
+		GameObject target = EngineLoop.Objects.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
+		if (target == null)
+			target = EngineLoop.Objects.FirstOrDefault(go => go.activeInHierarchy && go.GetComponent<RefContainer>() != null
+				&& go.GetComponent<RefContainer>().icon.spriteName == name);
+		if (target == null)
+		{
+			Console.WriteLine("nothing active named " + name);
+			return;
+		}
+		action(target);
+		Step();
+	}
+
+	static void PrintScreen()
+	{
+		List<GameObject> objects = EngineLoop.Objects.Where(go => go.activeInHierarchy).ToList();
+		foreach (GameObject panel in SceneBuilder.Panels)
+			if (panel != null && panel.activeInHierarchy)
+				Console.WriteLine("panel: " + panel.name);
+
+		foreach (GameObject go in objects)
+		{
+			UILabel label = go.GetComponent<UILabel>();
+			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+				Console.WriteLine(go.name + ": " + label.text.Replace("\n", " / "));
+		}
+
+		if (GameController.instance != null && GameController.GameStarted && !GameController.PlayerIsDead && PointToPointMovement.instance != null)
+		{
+			Vector3 p = PointToPointMovement.instance.Position;
+			Console.WriteLine("skier: x=" + p.x.ToString("0.0") + " y=" + p.y.ToString("0.0")
+				+ (PointToPointMovement.instance.OnGroundLevel ? " on the slope" : " in the air"));
+		}
+
+		Camera cam = Camera.main;
+		if (cam != null)
+		{
+			Vector3 min = cam.ViewportToWorldPoint(Vector3.zero), max = cam.ViewportToWorldPoint(Vector3.one);
+			var counts = new SortedDictionary<string, int>(StringComparer.Ordinal);
+			foreach (GameObject go in objects)
+			{
+				SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
+				if (sr == null || !sr.enabled || sr.sprite == null) continue;
+				Bounds b = sr.bounds;
+				if (b.max.x < min.x || b.min.x > max.x || b.max.y < min.y || b.min.y > max.y) continue;
+				string name = go.name.Replace("(Clone)", "");
+				counts[name] = counts.TryGetValue(name, out int n) ? n + 1 : 1;
+			}
+			if (counts.Count > 0)
+				Console.WriteLine("sprites: " + string.Join(", ", counts.Select(c => c.Key + " x" + c.Value)));
+		}
+
+		foreach (GameObject go in objects)
+		{
+			ParticleSystem ps = go.GetComponent<ParticleSystem>();
+			if (ps != null && ps.isPlaying && ps.enableEmission)
+				Console.WriteLine("particles: " + go.name + " " + ps.emissionRate.ToString("0") + "/s");
+		}
+		foreach (GameObject go in objects)
+		{
+			AudioSource src = go.GetComponent<AudioSource>();
+			if (src != null && src.isPlaying)
+				Console.WriteLine("sound: " + go.name + " " + (src.clip != null ? src.clip.name : "none") + " " + src.volume.ToString("0.00"));
+		}
+		if (AudioSource.lastOneShot != null)
+			Console.WriteLine("one-shot: " + AudioSource.lastOneShot.name);
+	}
+}
