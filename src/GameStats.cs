@@ -44,22 +44,20 @@ public class GameStats : MonoBehaviour
 		float target4 = score % 1000;
 
 		m = target4 > 0 ? target4.ToString() + '.' : string.Empty;
-		p = target3 > 0 ? target3.ToString() + '.' : string.Empty;
+		p = target3 > 0 || m != string.Empty ? target3.ToString() + '.' : string.Empty;
 		if (target4 > 0)
 		{
 			p = target3 < 100 ? '0' + p : p;
 			p = target3 < 10 ? '0' + p : p;
 		}
-		s = target2 > 0 ? target2.ToString() + '.' : string.Empty;
-		if (target3 > 0)
+		s = target2 > 0 || p != string.Empty ? target2.ToString() + '.' : string.Empty;
+		if (p != string.Empty)
 		{
 			s = target2 < 100 ? '0' + s : s;
 			s = target2 < 10 ? '0' + s : s;
 		}
-		d = target > 0 ? target.ToString() : string.Empty;
-		// Padding depends only on the group just above, so a zero group between non-zero ones
-		// comes out empty; 1000005 gives "1.005".
-		if (target2 > 0)
+		d = target > 0 || s != string.Empty ? target.ToString() : string.Empty;
+		if (s != string.Empty)
 		{
 			d = target < 100 ? '0' + d : d;
 			d = target < 10 ? '0' + d : d;
