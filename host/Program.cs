@@ -177,6 +177,8 @@ public static class Program
 				Console.WriteLine(go.name + ": " + label.text.Replace("\n", " / "));
 		}
 
+		PrintUi(objects);
+
 		if (GameController.instance != null && GameController.GameStarted && !GameController.PlayerIsDead && PointToPointMovement.instance != null)
 		{
 			Vector3 p = PointToPointMovement.instance.Position;
@@ -216,5 +218,51 @@ public static class Program
 		}
 		if (AudioSource.lastOneShot != null)
 			Console.WriteLine("one-shot: " + AudioSource.lastOneShot.name);
+	}
+
+	// The UI's pictures: shop rows (position, then each item's icon and lock), other pictures by
+	// name, the outfits worn, the tweens playing and the buttons (off while disabled).
+	static void PrintUi(List<GameObject> objects)
+	{
+		var buttons = new List<string>();
+		foreach (GameObject go in objects)
+		{
+			if (go.GetComponent<DragList>() != null)
+			{
+				var items = new List<string>();
+				foreach (Transform t in go.transform)
+				{
+					Item item = t.GetComponent<Item>();
+					if (item != null) items.Add(item.icon.spriteName + " " + item.status.spriteName);
+				}
+				Vector3 p = go.transform.localPosition;
+				Console.WriteLine(go.name + " at " + p.x.ToString("0") + "," + p.y.ToString("0") + ": " + string.Join(", ", items));
+			}
+			UISprite sprite = go.GetComponent<UISprite>();
+			if (sprite != null && sprite.enabled && sprite.alpha > 0 && !string.IsNullOrEmpty(sprite.spriteName)
+				&& go.GetComponent<UIButton>() == null && go.transform.parent.GetComponent<Item>() == null)
+				Console.WriteLine("picture " + go.name + ": " + sprite.spriteName);
+			ItemHandler outfit = go.GetComponent<ItemHandler>();
+			if (outfit != null)
+				Console.WriteLine("outfit " + go.name.Replace("(Clone)", "") + ": " + string.Join(", ", new[] { outfit.headSlot,
+					outfit.neckClothSlot, outfit.jacketSlot, outfit.sleevesSlotFront, outfit.sleevesSlotBack }.Select(
+					slot => slot.name + "=" + slot.spriteAnimation.FrameName)));
+			UITweener tween = go.GetComponent<UITweener>();
+			if (tween != null && tween.enabled)
+				Console.WriteLine("tween: " + go.name + (tween is TweenColor ? " colour " : " scale ")
+					+ (tween.direction == AnimationOrTween.Direction.Forward ? "to " : "back from ")
+					+ (tween is TweenColor ? ColourName(((TweenColor)tween).to) : ((TweenScale)tween).to.x.ToString("0.0#")));
+			UIButton button = go.GetComponent<UIButton>();
+			if (button != null && go.GetComponent<Item>() == null)
+				buttons.Add(go.name + (button.isEnabled ? "" : " (off)"));
+		}
+		if (buttons.Count > 0)
+			Console.WriteLine("buttons: " + string.Join(", ", buttons));
+	}
+
+	static string ColourName(Color c)
+	{
+		return c == Color.green ? "green" : c == Color.red ? "red" : c == Color.white ? "white"
+			: c.r.ToString("0.00") + "," + c.g.ToString("0.00") + "," + c.b.ToString("0.00");
 	}
 }

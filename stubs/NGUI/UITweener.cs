@@ -8,6 +8,10 @@ public abstract class UITweener : MonoBehaviour {
 	private float mFactor;
 	private float mDirection = 1f;
 
+	public AnimationOrTween.Direction direction {
+		get { return mDirection < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }
+	}
+
 	public void PlayForward() {
 		Play(1f);
 	}
