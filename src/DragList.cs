@@ -39,8 +39,8 @@ public class DragList: MonoBehaviour {
 			item.itemName = name;
 			item.icon.spriteName = name;
 			// Needs an unlocked flag in SavedConfig for each item name; phase 1 means unlocked,
-			// phase 3 locked.
-			item.status.spriteName = MathConstants.unlockPhases[(bool)SavedConfig.instance.unlockedStatus[name] ? 1 : 3];
+			// phase 0 locked.
+			item.status.spriteName = MathConstants.unlockPhases[(bool)SavedConfig.instance.unlockedStatus[name] ? 1 : 0];
 			item.icon.SetDimensions((int)iconDimensions.x,(int)iconDimensions.y);
 			item.myList = this;
 			// Only the last loop pass counts: with 5 items, leftAnchor is the start x minus 160,
