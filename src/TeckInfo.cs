@@ -37,8 +37,8 @@ public class TeckInfo : MonoBehaviour {
 		infoLabel.text += "Range: " + TeckUpgrades.MagnetRange[level-1].ToString("F0") + " meters\n\n";
 		// From here level is the next level, and the cost shown is the one indexed by level-1.
 		level++;
-		// With magnetMaxLevel 6, the next level counts as max once it reaches 6.
-		if(level >= TeckUpgrades.magnetMaxLevel)
+		// With magnetMaxLevel 6, the next level counts as max once it passes 6.
+		if(level > TeckUpgrades.magnetMaxLevel)
 			infoLabel.text += "Upgrade Cost: At Max Level";
 		else
 			infoLabel.text += "Upgrade Cost: " + (SavedConfig.instance.CheckMagnetUpgrade(level) == 1 ? "Unlocked": TeckUpgrades.MagnetUpgradeCost[level-1] + " coins");
@@ -58,7 +58,7 @@ public class TeckInfo : MonoBehaviour {
 		// Level 1 reads SkyFrictionPrc[0], i.e. 0%; level 3 reads 0.1, shown as 10%.
 		infoLabel.text += "Reduction Value: " + TeckUpgrades.GetReductionPercent(level-1).ToString("F0") + "%\n\n";
 		level++;
-		if(level >= TeckUpgrades.skiMaxLevel)
+		if(level > TeckUpgrades.skiMaxLevel)
 			infoLabel.text += "Upgrade Cost: At Max Level";
 		else
 			infoLabel.text += "Upgrade Cost: " + (SavedConfig.instance.CheckSkiLevel(level) == 1 ? "Unlocked": TeckUpgrades.SkiUpgradeCost[level-1] + " coins");
