@@ -17,7 +17,9 @@ public class ShopItemList : ShopList {
 
 	public void Init() {
 		selectedSprites = new string[3];
+		index = 0;
 		prevBut.isEnabled = false;
+		nextBut.isEnabled = true;
 		// Each slot's sprite name is also kept in selectedSprites so CheckUnlockStatus can look it
 		// up in the saved unlock table.
 		selectedSprites[0] = slot_I.spriteName = realNames[index];
