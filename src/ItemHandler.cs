@@ -26,7 +26,7 @@ public class ItemHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Builds the maps once. The saved personal data is loaded only after the maps exist.
+	/// Builds the maps once.
 	/// </summary>
 	public void ForceMapping() {
 		if(!mappedItems) {
@@ -35,7 +35,6 @@ public class ItemHandler : MonoBehaviour {
 			MakeJacketMapping();
 			MakeSleevesMapping();
 			mappedItems = true;
-			SavedConfig.instance.LoadPersonalData();
 		}
 	}
 

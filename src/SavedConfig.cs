@@ -32,6 +32,7 @@ public class SavedConfig : MonoBehaviour {
 	void Awake () {
 		instance = this;
 		unlockedStatus = new Hashtable ();
+		LoadPersonalData ();
 	}
 
 	/* Player prefs structure:
