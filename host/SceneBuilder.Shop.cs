@@ -75,25 +75,28 @@ public static partial class SceneBuilder
 			foreach (ItemInfo offer in list)
 				catalog.realNames.Add(offer.itemName);
 		shopButton.onClick.Add(new EventDelegate(catalog, "Init"));
+		buy.onClick.Add(new EventDelegate(catalog, "ReckeckStatus"));
 
 		// Page B: the magnet and the skis, each with its level, upgrade and info buttons and a
 		// window over its levels.
 		GameObject equipment = Make("equipment", p);
 		MagnetItem magnet = At(Make("magnetItem", equipment.transform), 0, 100).AddComponent<MagnetItem>();
 		magnet.levelLabel = Label("magnetLevel", magnet.transform);
-		Button("magnetUpgrade", magnet.transform, magnet, "Upgrade");
+		UIButton magnetUpgrade = Button("magnetUpgrade", magnet.transform, magnet, "Upgrade");
 		Button("magnetInfo", magnet.transform, magnet, "ShowInfo");
 		MagnetUpgrade magnetLevels = At(Make("magnetLevels", equipment.transform), 0, 0).AddComponent<MagnetUpgrade>();
 		magnetLevels.levels = new List<int> { 1, 2, 3, 4, 5, 6 };
 		Levels(magnetLevels, "magnet", out magnetLevels.label_slot_I, out magnetLevels.label_slot_II, out magnetLevels.label_slot_III);
+		magnetUpgrade.onClick.Add(new EventDelegate(magnetLevels, "ReckeckStatus"));
 
 		SkiItem ski = At(Make("skiItem", equipment.transform), 0, -100).AddComponent<SkiItem>();
 		ski.levelLabel = Label("skiLevel", ski.transform);
-		Button("skiUpgrade", ski.transform, ski, "Upgrade");
+		UIButton skiUpgrade = Button("skiUpgrade", ski.transform, ski, "Upgrade");
 		Button("skiInfo", ski.transform, ski, "ShowInfo");
 		SkiUpgrade skiLevels = At(Make("skiLevels", equipment.transform), 0, -200).AddComponent<SkiUpgrade>();
 		skiLevels.levels = new List<int> { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 };
 		Levels(skiLevels, "ski", out skiLevels.label_slot_I, out skiLevels.label_slot_II, out skiLevels.label_slot_III);
+		skiUpgrade.onClick.Add(new EventDelegate(skiLevels, "ReckeckStatus"));
 
 		GoToogle pages = panel.AddComponent<GoToogle>();
 		pages.shopLabel = At(Label("shopTitle", p), 0, 215);
