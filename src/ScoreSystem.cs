@@ -165,5 +165,6 @@ public class ScoreSystem : MonoBehaviour {
 	{
 		// Shifts the start forward by the paused span so pauses do not count toward duration.
 		startTime += pauseTime * 1000f;
+		lastFrameTime += pauseTime;
 	}
 }
