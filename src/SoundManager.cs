@@ -129,19 +129,17 @@ public class SoundManager : MonoBehaviour {
 	/// </summary>
 	private void SwitchMusic() {
 		if(toMenu) {
-			// Fades to musicVolume without musicPrc, so the final level differs from the
-			// MusicVolume setter.
-			if(menuMusic.volume < musicVolume) {
-				menuMusic.volume = Mathf.MoveTowards(menuMusic.volume, musicVolume, Time.deltaTime);
+			if(menuMusic.volume < musicVolume * musicPrc) {
+				menuMusic.volume = Mathf.MoveTowards(menuMusic.volume, musicVolume * musicPrc, Time.deltaTime);
 				backgroundMusic.volume = Mathf.MoveTowards(backgroundMusic.volume, 0, Time.deltaTime);
 				// Stops only when the target is reached; the other track is then stopped.
 				Invoke("SwitchMusic", Time.deltaTime);
 			} else
 				backgroundMusic.Stop();
 		} else {
-			if(backgroundMusic.volume < musicVolume) {
+			if(backgroundMusic.volume < musicVolume * musicPrc) {
 				menuMusic.volume = Mathf.MoveTowards(menuMusic.volume, 0, Time.deltaTime);
-				backgroundMusic.volume = Mathf.MoveTowards(backgroundMusic.volume, musicVolume, Time.deltaTime);
+				backgroundMusic.volume = Mathf.MoveTowards(backgroundMusic.volume, musicVolume * musicPrc, Time.deltaTime);
 				Invoke("SwitchMusic", Time.deltaTime);
 			} else
 				menuMusic.Stop();
