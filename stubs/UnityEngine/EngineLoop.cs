@@ -183,9 +183,10 @@ namespace UnityEngine
 		static void Deactivate(GameObject go) {
 			foreach (Component c in go.components.ToArray())
 				DeactivateComponent(c);
+			// Children already off are visited too: one a script turned off in this OnDisable still
+			// has active components (inactive ones are skipped by DeactivateComponent).
 			foreach (Transform child in go.transform.children.ToArray())
-				if (child.go.activeSelfFlag)
-					Deactivate(child.go);
+				Deactivate(child.go);
 		}
 
 		static void DeactivateComponent(Component c) {
