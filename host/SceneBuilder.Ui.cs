@@ -41,6 +41,19 @@ public static partial class SceneBuilder
 		return button;
 	}
 
+	/// <summary>
+	/// UIManager's animator on a panel: "Show" shows the panel, "Hide" hides it.
+	/// </summary>
+	static Animator ShowHide(GameObject panel)
+	{
+		Animator animator = panel.AddComponent<Animator>();
+		Dictionary<string, GameObject> table = new Dictionary<string, GameObject>();
+		table["Show"] = panel;
+		table["Hide"] = null;
+		animator.SetScreens(table, null);
+		return animator;
+	}
+
 	static GameObject Panel(string name, Transform parent, string title)
 	{
 		GameObject panel = Make(name, parent);
@@ -79,7 +92,7 @@ public static partial class SceneBuilder
 		GameStats stats = root.AddComponent<GameStats>();
 		stats.coinLabel = At(Label("coins", Make("hud", r).transform), 340, 215);
 		UIManager manager = root.AddComponent<UIManager>();
-		root.AddComponent<UIControls>();
+		UIControls controls = root.AddComponent<UIControls>();
 		BuildArrows(r);
 
 		screensToHide = new List<GameObject>();
@@ -91,7 +104,7 @@ public static partial class SceneBuilder
 		Button("back", helpPanel.transform, ui, "Back");
 
 		GameObject start = Panel("start", r, null);
-		manager.gameNotStarted = start.AddComponent<Animator>();
+		manager.gameNotStarted = ShowHide(start);
 		SmartTutorial tutorial = start.AddComponent<SmartTutorial>();
 		tutorial.tutorialContainer = At(Make("tutorial", start.transform), 0, -150);
 		tutorial.text = Label("tip", tutorial.tutorialContainer.transform);
@@ -111,7 +124,7 @@ public static partial class SceneBuilder
 		GameObject game = BuildGameScreen(r, ui, stats, manager);
 
 		GameObject pause = Panel("pause", r, "Paused");
-		manager.pauseMenu = pause.AddComponent<Animator>();
+		manager.pauseMenu = ShowHide(pause);
 		Button("resume", pause.transform, ui, "PauseToGameScreen");
 		Button("help", pause.transform, ui, "PauseToHelp");
 		Button("options", pause.transform, ui, "PauseToOptions");
@@ -122,13 +135,14 @@ public static partial class SceneBuilder
 		// Asleep until a run ends: waking it files the run's score.
 		GameObject over = Panel("gameOver", r, "Game over");
 		over.SetActive(false);
-		manager.gameOverScreen = over.AddComponent<Animator>();
+		manager.gameOverScreen = ShowHide(over);
 		EndGameStats end = over.AddComponent<EndGameStats>();
 		end.scoreLabel = Label("finalScore", over.transform);
 		end.timeLabel = Label("time", over.transform);
 		end.coinLabel = Label("finalCoins", over.transform);
 		end.worthScore = Label("rank", over.transform);
 		end.continueBut = Button("continue", over.transform, ui, "GameOverToStart");
+		Button("restart", over.transform, controls, "RestartGame");
 
 		GameObject options = BuildOptions(r, ui);
 
@@ -174,7 +188,7 @@ public static partial class SceneBuilder
 	{
 		GameObject game = Panel("game", r, null);
 		Transform g = game.transform;
-		manager.gameScreen = game.AddComponent<Animator>();
+		manager.gameScreen = ShowHide(game);
 		stats.scoreLabel = At(Label("score", g), 0, 215);
 		stats.multiplicatorLabel = At(Label("multiplier", g), -150, 215);
 		stats.speedLabel = At(Label("speed", g), 150, 215);
@@ -232,8 +246,8 @@ public static partial class SceneBuilder
 		anim.objects = new List<GameObject>();
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject arrow = Make("recordArrow", anim.transform);
-			Picture("recordArrowPicture", arrow.transform, "arrow_record");
+			GameObject arrow = Make("recordArrow" + (i + 1), anim.transform);
+			arrow.AddComponent<UISprite>().spriteName = "arrow_record";
 			arrow.AddComponent<SimpleArrow>().parentScript = anim;
 			Anim(arrow, "highscore_anim", 1, Event(0.5f, "PlayAnother"), Event(1, "RecicleThis"));
 			arrow.SetActive(false);

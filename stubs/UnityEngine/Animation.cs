@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's legacy Animation (named clips played over their length, sending their
 // animation events by SendMessage as the time passes them, one queued clip after another) and for the
 // Animator, whose triggers the host can map to UI panels (SetScreens, host-only) so that a trigger
-// shows its panel and "back" returns to the panel shown before.
+// shows its panel (or none) and hides the table's others, and "back" returns to the panel shown before.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -232,11 +232,12 @@ namespace UnityEngine
 			}
 		}
 
+		// The table's other panels are hidden even if another animator showed them, as only one
+		// state of a controller plays at a time.
 		void Show(GameObject next) {
-			if (next == shown)
-				return;
-			if (shown != null)
-				shown.SetActive(false);
+			foreach (GameObject panel in screens.Values)
+				if (panel != null && panel != next)
+					panel.SetActive(false);
 			shown = next;
 			if (next != null)
 				next.SetActive(true);
