@@ -177,6 +177,29 @@ public static class Program
 				Console.WriteLine(go.name + ": " + label.text.Replace("\n", " / "));
 		}
 
+		foreach (GameObject go in objects)
+		{
+			UISlider slider = go.GetComponent<UISlider>();
+			UISprite thumb = slider != null ? go.GetComponentInChildren<UISprite>() : null;
+			if (slider != null)
+				Console.WriteLine("slider " + go.name + ": " + slider.value.ToString("0.00") + (thumb != null
+					? " thumb r=" + thumb.color.r.ToString("0.00") + " g=" + thumb.color.g.ToString("0.00") + " b=" + thumb.color.b.ToString("0.00") : ""));
+		}
+		// NGUI pictures in the UI camera's view other than buttons (icons, thumbs, arrows), counted
+		// by object name.
+		var pictures = new SortedDictionary<string, int>(StringComparer.Ordinal);
+		foreach (GameObject go in objects)
+		{
+			UISprite ui = go.GetComponent<UISprite>();
+			if (ui == null || !ui.enabled || ui.alpha <= 0 || ui.fillAmount <= 0 || go.GetComponent<UIButton>() != null) continue;
+			Vector3 v = UI.instance.uiCamera.WorldToViewportPoint(go.transform.position);
+			if (v.x < 0 || v.x > 1 || v.y < 0 || v.y > 1) continue;
+			string name = go.name.Replace("(Clone)", "");
+			pictures[name] = pictures.TryGetValue(name, out int n) ? n + 1 : 1;
+		}
+		if (pictures.Count > 0)
+			Console.WriteLine("pictures: " + string.Join(", ", pictures.Select(c => c.Key + " x" + c.Value)));
+
 		if (GameController.instance != null && GameController.GameStarted && !GameController.PlayerIsDead && PointToPointMovement.instance != null)
 		{
 			Vector3 p = PointToPointMovement.instance.Position;
@@ -215,6 +238,6 @@ public static class Program
 				Console.WriteLine("sound: " + go.name + " " + (src.clip != null ? src.clip.name : "none") + " " + src.volume.ToString("0.00"));
 		}
 		if (AudioSource.lastOneShot != null)
-			Console.WriteLine("one-shot: " + AudioSource.lastOneShot.name);
+			Console.WriteLine("one-shot: " + AudioSource.lastOneShot.name + " " + AudioSource.lastOneShotVolume.ToString("0.00"));
 	}
 }

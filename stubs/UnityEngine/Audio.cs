@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's AudioClip and AudioSource: no sound, but the source keeps its state
 // (clip, volume, loop, mute, playing) and a clip that does not loop stops after its length, so the host
-// can show what is heard. PlayOneShot is remembered in AudioSource.lastOneShot (host-only).
+// can show what is heard. PlayOneShot is remembered in AudioSource.lastOneShot and lastOneShotVolume
+// (host-only).
 namespace UnityEngine
 {
 	public sealed class AudioClip : Object
@@ -18,6 +19,7 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public static AudioClip lastOneShot;	// host-only: the last clip given to PlayOneShot
+		public static float lastOneShotVolume;	// host-only: the volume it was played at
 
 		float vol = 1f;
 		bool playing;
@@ -51,8 +53,10 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) {
-			if (CanPlay() && clip != null)
+			if (CanPlay() && clip != null) {
 				lastOneShot = clip;
+				lastOneShotVolume = vol * volumeScale;
+			}
 		}
 
 		internal void Tick(float dt) {
