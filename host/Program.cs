@@ -178,7 +178,6 @@ public static class Program
 		}
 
 		PrintUi(objects);
-
 		if (GameController.instance != null && GameController.GameStarted && !GameController.PlayerIsDead && PointToPointMovement.instance != null)
 		{
 			Vector3 p = PointToPointMovement.instance.Position;
@@ -217,10 +216,10 @@ public static class Program
 				Console.WriteLine("sound: " + go.name + " " + (src.clip != null ? src.clip.name : "none") + " " + src.volume.ToString("0.00"));
 		}
 		if (AudioSource.lastOneShot != null)
-			Console.WriteLine("one-shot: " + AudioSource.lastOneShot.name);
+			Console.WriteLine("one-shot: " + AudioSource.lastOneShot.name + " " + AudioSource.lastOneShotVolume.ToString("0.00"));
 	}
 
-	// The UI's pictures: shop rows (position, then each item's icon and lock), other pictures by
+	// The UI: shop rows (position, then each item's icon and lock), sliders, other pictures by
 	// name, the outfits worn, the tweens playing and the buttons (off while disabled).
 	static void PrintUi(List<GameObject> objects)
 	{
@@ -238,9 +237,14 @@ public static class Program
 				Vector3 p = go.transform.localPosition;
 				Console.WriteLine(go.name + " at " + p.x.ToString("0") + "," + p.y.ToString("0") + ": " + string.Join(", ", items));
 			}
+			UISlider slider = go.GetComponent<UISlider>();
+			UISprite thumb = slider != null ? go.GetComponentInChildren<UISprite>() : null;
+			if (slider != null)
+				Console.WriteLine("slider " + go.name + ": " + slider.value.ToString("0.00") + (thumb != null
+					? " thumb r=" + thumb.color.r.ToString("0.00") + " g=" + thumb.color.g.ToString("0.00") + " b=" + thumb.color.b.ToString("0.00") : ""));
 			UISprite sprite = go.GetComponent<UISprite>();
-			if (sprite != null && sprite.enabled && sprite.alpha > 0 && !string.IsNullOrEmpty(sprite.spriteName)
-				&& go.GetComponent<UIButton>() == null && go.transform.parent.GetComponent<Item>() == null)
+			if (sprite != null && sprite.enabled && sprite.alpha > 0 && sprite.fillAmount > 0 && !string.IsNullOrEmpty(sprite.spriteName)
+				&& go.GetComponent<UIButton>() == null && go.transform.parent.GetComponent<Item>() == null && InView(go))
 				Console.WriteLine("picture " + go.name + ": " + sprite.spriteName);
 			ItemHandler outfit = go.GetComponent<ItemHandler>();
 			if (outfit != null)
@@ -258,6 +262,12 @@ public static class Program
 		}
 		if (buttons.Count > 0)
 			Console.WriteLine("buttons: " + string.Join(", ", buttons));
+	}
+
+	static bool InView(GameObject go)
+	{
+		Vector3 v = UI.instance.uiCamera.WorldToViewportPoint(go.transform.position);
+		return v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
 	}
 
 	static string ColourName(Color c)
