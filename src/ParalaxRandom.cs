@@ -103,6 +103,10 @@ public class ParalaxRandom : ParalaxBase
 		
 		for (int i = 0; i < segments.Length; i++)
 		{
+			// A prop still held from an earlier start is taken out first, so none is listed twice.
+			if (!myLayer.RemoveLayerComponent(segments[i]))
+				secondLayer.RemoveLayerComponent(segments[i]);
+			
 			length = Random.Range(minDistance, maxDistance);
 			height = Random.Range(startHeight, endHeight);
 			
@@ -142,9 +146,8 @@ public class ParalaxRandom : ParalaxBase
 	{
 		yield return new WaitForSeconds(1);
 		
-		// Only myLayer's timer is reset; secondLayer keeps its inverse timer until its StopLayer
-		// is called.
 		myLayer.StopLayer();
+		secondLayer.StopLayer();
 		
 		isActive = false;
 		
