@@ -279,6 +279,7 @@ public class GameController : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		gameStarted = false;
 		MeshBlocker.instance.StartGen();
+		ParalaxManager.MeshLayer.StartLayer();
 		gamePaused = false;
 		yield return new WaitForSeconds(1);
 		readyToPlay = true;
