@@ -4,8 +4,9 @@ using UnityEngine;
 public static partial class SceneBuilder
 {
 	/// <summary>
-	/// Gates come every 20 units, spawned when the skier is 15 from the last one, so none is more
-	/// than 35 ahead; a jump zone is laid 62 ahead, past every gate, every 70 to 90 units.
+	/// Gates come every 30 units, spawned when the skier is 15 from the last one, so none is more
+	/// than 45 ahead; a jump zone is laid 62 ahead, past every gate, every 70 to 90 units. The gate
+	/// interval must pass the generator's 25-unit clearance, or no gate follows the first zone.
 	/// </summary>
 	static void BuildWorld()
 	{
@@ -35,9 +36,9 @@ public static partial class SceneBuilder
 		gates.multiplierGateTemplate = Gate<MultiplierGate>("gate", 0.6f, 2.5f);
 		gates.disruptionGateTemplate = Gate<DisruptionGate>("barrier", 0.6f, 2);
 		gates.tunelgateTemplate = Gate<TunelGate>("tunnelGate", 0.4f, 3);
-		gates.multiplierGateInterval = 20;
-		gates.disruptionGateInterval = 20;
-		gates.tunelGateInterval = 20;
+		gates.multiplierGateInterval = 30;
+		gates.disruptionGateInterval = 30;
+		gates.tunelGateInterval = 30;
 		gates.tunelSpawnInterval = 1;
 		gates.gateSpawnInterval = 15;
 
