@@ -199,7 +199,8 @@ public static partial class SceneBuilder
 
 		GameObject death = At(Make("deathZone", t, typeof(DeathManagement)), 0, -7, 10);
 		BoxCollider2D box = death.AddComponent<BoxCollider2D>();
-		box.size = new Vector2(60, 2);
+		// Wide: the camera stops when the skier dies, and a dead skier flies on at its speed as it falls.
+		box.size = new Vector2(1000, 2);
 		box.isTrigger = true;
 		death.layer = 2;	// Ignore Raycast, as the gates: only the slope is ground for the skier's ray
 
