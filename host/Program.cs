@@ -127,16 +127,19 @@ public static class Program
 		EngineLoop.Frame(frameLength);
 	}
 
-	static void Touch(Vector2 pos, TouchPhase phase)
+	// The finger is on the display's 800 x 480 pixels; the game reads them at its own resolution.
+	static Vector2 Touch(Vector2 pos, TouchPhase phase)
 	{
+		pos = new Vector2(pos.x * Screen.width / 800f, pos.y * Screen.height / 480f);
 		Input.SetTouch(pos, phase);
 		Input.mousePosition = new Vector3(pos.x, pos.y, 0);
+		return pos;
 	}
 
 	// Finger down: NGUI tells the object under it through the UI camera.
 	static void Press(Vector2 pos)
 	{
-		Touch(pos, TouchPhase.Began);
+		pos = Touch(pos, TouchPhase.Began);
 		RaycastHit hit;
 		pressed = null;
 		if (UI.instance != null && Physics.Raycast(UI.instance.uiCamera.ScreenPointToRay(new Vector3(pos.x, pos.y, 0)), out hit))
@@ -182,6 +185,15 @@ public static class Program
 			Vector3 p = PointToPointMovement.instance.Position;
 			Console.WriteLine("skier: x=" + p.x.ToString("0.0") + " y=" + p.y.ToString("0.0")
 				+ (PointToPointMovement.instance.OnGroundLevel ? " on the slope" : " in the air"));
+			float tilt = PointToPointMovement.instance.transform.eulerAngles.z % 360;
+			Console.WriteLine("skier tilt: " + (tilt > 180 ? tilt - 360 : tilt < -180 ? tilt + 360 : tilt).ToString("0") + " degrees");
+			// Where the UI element that follows the skier shows, in the game's world units.
+			GameToUIPosition follow = GameToUIPosition.instance;
+			if (follow != null && follow.target != null && follow.gameObject.activeInHierarchy)
+			{
+				Vector3 w = Camera.main.ViewportToWorldPoint(UI.instance.uiCamera.WorldToViewportPoint(follow.transform.position));
+				Console.WriteLine(follow.name + " at x=" + w.x.ToString("0.0") + " y=" + w.y.ToString("0.0"));
+			}
 		}
 
 		Camera cam = Camera.main;

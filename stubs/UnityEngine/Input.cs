@@ -39,6 +39,13 @@ namespace UnityEngine
 		}
 		public static void ClearTouches() { current = new Touch[0]; }
 
+		// Screen: the resolution changed by these factors.
+		internal static void Rescale(float x, float y) {
+			for (int i = 0; i < current.Length; i++)
+				current[i].position = new Vector2(current[i].position.x * x, current[i].position.y * y);
+			mousePosition = new Vector3(mousePosition.x * x, mousePosition.y * y, mousePosition.z);
+		}
+
 		// Host: GetKeyUp(key) is true during the next frame.
 		public static void SetKeyUp(KeyCode key) { keysUpNext.Add(key); }
 

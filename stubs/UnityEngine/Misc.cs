@@ -33,7 +33,9 @@ namespace UnityEngine
 
 		static Screen() { Reset(); }
 
+		// The display stays as it is; touches and the mouse are read in the new resolution's pixels.
 		public static void SetResolution(int width, int height, bool fullscreen) {
+			Input.Rescale(width / (float)Screen.width, height / (float)Screen.height);
 			Screen.width = width;
 			Screen.height = height;
 		}
