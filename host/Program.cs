@@ -203,6 +203,11 @@ public static class Program
 			var counts = new SortedDictionary<string, int>(StringComparer.Ordinal);
 			foreach (GameObject go in objects)
 			{
+				// A Uni2D sprite (an outfit slot) counts by the frame it shows.
+				Uni2DSprite u = go.GetComponent<Uni2DSprite>();
+				Vector3 at = cam.WorldToViewportPoint(go.transform.position);
+				if (u != null && u.spriteAnimation.FrameName != null && at.x >= 0 && at.x <= 1 && at.y >= 0 && at.y <= 1)
+					counts[u.spriteAnimation.FrameName] = counts.TryGetValue(u.spriteAnimation.FrameName, out int k) ? k + 1 : 1;
 				SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 				if (sr == null || !sr.enabled || sr.sprite == null) continue;
 				Bounds b = sr.bounds;
@@ -212,6 +217,21 @@ public static class Program
 			}
 			if (counts.Count > 0)
 				Console.WriteLine("sprites: " + string.Join(", ", counts.Select(c => c.Key + " x" + c.Value)));
+
+			// Each scenery layer's sprites in view, left to right, at x,y from the view's centre.
+			foreach (GameObject go in objects)
+			{
+				if (go.GetComponent<ParalaxLayer>() == null) continue;
+				List<Vector3> seen = new List<Vector3>();
+				foreach (SpriteRenderer sr in go.GetComponentsInChildren<SpriteRenderer>(false))
+				{
+					Bounds b = sr.bounds;
+					if (sr.enabled && sr.sprite != null && b.max.x >= min.x && b.min.x <= max.x && b.max.y >= min.y && b.min.y <= max.y)
+						seen.Add(sr.transform.position - cam.transform.position);
+				}
+				if (seen.Count > 0)
+					Console.WriteLine("scenery " + go.name + ": " + string.Join(" ", seen.OrderBy(v => v.x).Select(v => v.x.ToString("0.0") + "," + v.y.ToString("0.0"))));
+			}
 		}
 
 		foreach (GameObject go in objects)
@@ -226,6 +246,8 @@ public static class Program
 			if (src != null && src.isPlaying)
 				Console.WriteLine("sound: " + go.name + " " + (src.clip != null ? src.clip.name : "none") + " " + src.volume.ToString("0.00"));
 		}
+		if (Screen.width != 800 || Screen.height != 480)
+			Console.WriteLine("resolution: " + Screen.width + "x" + Screen.height);
 		if (AudioSource.lastOneShot != null)
 			Console.WriteLine("one-shot: " + AudioSource.lastOneShot.name);
 	}
