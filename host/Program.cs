@@ -127,16 +127,19 @@ public static class Program
 		EngineLoop.Frame(frameLength);
 	}
 
-	static void Touch(Vector2 pos, TouchPhase phase)
+	// The finger is on the display's 800 x 480 pixels; the game reads them at its own resolution.
+	static Vector2 Touch(Vector2 pos, TouchPhase phase)
 	{
+		pos = new Vector2(pos.x * Screen.width / 800f, pos.y * Screen.height / 480f);
 		Input.SetTouch(pos, phase);
 		Input.mousePosition = new Vector3(pos.x, pos.y, 0);
+		return pos;
 	}
 
 	// Finger down: NGUI tells the object under it through the UI camera.
 	static void Press(Vector2 pos)
 	{
-		Touch(pos, TouchPhase.Began);
+		pos = Touch(pos, TouchPhase.Began);
 		RaycastHit hit;
 		pressed = null;
 		if (UI.instance != null && Physics.Raycast(UI.instance.uiCamera.ScreenPointToRay(new Vector3(pos.x, pos.y, 0)), out hit))
@@ -183,6 +186,15 @@ public static class Program
 			Vector3 p = PointToPointMovement.instance.Position;
 			Console.WriteLine("skier: x=" + p.x.ToString("0.0") + " y=" + p.y.ToString("0.0")
 				+ (PointToPointMovement.instance.OnGroundLevel ? " on the slope" : " in the air"));
+			float tilt = PointToPointMovement.instance.transform.eulerAngles.z % 360;
+			Console.WriteLine("skier tilt: " + (tilt > 180 ? tilt - 360 : tilt < -180 ? tilt + 360 : tilt).ToString("0") + " degrees");
+			// Where the UI element that follows the skier shows, in the game's world units.
+			GameToUIPosition follow = GameToUIPosition.instance;
+			if (follow != null && follow.target != null && follow.gameObject.activeInHierarchy)
+			{
+				Vector3 w = Camera.main.ViewportToWorldPoint(UI.instance.uiCamera.WorldToViewportPoint(follow.transform.position));
+				Console.WriteLine(follow.name + " at x=" + w.x.ToString("0.0") + " y=" + w.y.ToString("0.0"));
+			}
 		}
 
 		Camera cam = Camera.main;
@@ -192,6 +204,11 @@ public static class Program
 			var counts = new SortedDictionary<string, int>(StringComparer.Ordinal);
 			foreach (GameObject go in objects)
 			{
+				// A Uni2D sprite (an outfit slot) counts by the frame it shows.
+				Uni2DSprite u = go.GetComponent<Uni2DSprite>();
+				Vector3 at = cam.WorldToViewportPoint(go.transform.position);
+				if (u != null && u.spriteAnimation.FrameName != null && at.x >= 0 && at.x <= 1 && at.y >= 0 && at.y <= 1)
+					counts[u.spriteAnimation.FrameName] = counts.TryGetValue(u.spriteAnimation.FrameName, out int k) ? k + 1 : 1;
 				SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 				if (sr == null || !sr.enabled || sr.sprite == null) continue;
 				Bounds b = sr.bounds;
@@ -201,6 +218,21 @@ public static class Program
 			}
 			if (counts.Count > 0)
 				Console.WriteLine("sprites: " + string.Join(", ", counts.Select(c => c.Key + " x" + c.Value)));
+
+			// Each scenery layer's sprites in view, left to right, at x,y from the view's centre.
+			foreach (GameObject go in objects)
+			{
+				if (go.GetComponent<ParalaxLayer>() == null) continue;
+				List<Vector3> seen = new List<Vector3>();
+				foreach (SpriteRenderer sr in go.GetComponentsInChildren<SpriteRenderer>(false))
+				{
+					Bounds b = sr.bounds;
+					if (sr.enabled && sr.sprite != null && b.max.x >= min.x && b.min.x <= max.x && b.max.y >= min.y && b.min.y <= max.y)
+						seen.Add(sr.transform.position - cam.transform.position);
+				}
+				if (seen.Count > 0)
+					Console.WriteLine("scenery " + go.name + ": " + string.Join(" ", seen.OrderBy(v => v.x).Select(v => v.x.ToString("0.0") + "," + v.y.ToString("0.0"))));
+			}
 		}
 
 		foreach (GameObject go in objects)
@@ -215,6 +247,8 @@ public static class Program
 			if (src != null && src.isPlaying)
 				Console.WriteLine("sound: " + go.name + " " + (src.clip != null ? src.clip.name : "none") + " " + src.volume.ToString("0.00"));
 		}
+		if (Screen.width != 800 || Screen.height != 480)
+			Console.WriteLine("resolution: " + Screen.width + "x" + Screen.height);
 		if (AudioSource.lastOneShot != null)
 			Console.WriteLine("one-shot: " + AudioSource.lastOneShot.name + " " + AudioSource.lastOneShotVolume.ToString("0.00"));
 	}

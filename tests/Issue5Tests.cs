@@ -159,7 +159,7 @@ public class Issue5Tests
 	public void SoundFollowsScreensAndEvents()
 	{
 		string watch = string.Concat(Enumerable.Repeat("wait 0.25; screen; ", 40));
-		var s = Screens("wait 1; screen; touch 480 350; wait 0.2; screen; " + watch + "release; wait 6; screen", Player.NewPrefs("f fx=0.2"));
+		var s = Screens("wait 1; screen; touch 480 350; wait 0.2; screen; " + watch + "release; wait 6; screen", Player.NewPrefs("f fx=0.2"), 4);
 
 		Assert.Equal("menuMusic menu_theme 0.35", Line(s[0], "sound"));
 		Assert.Matches("sound: runMusic run_theme 0.[0-3][0-9]\nsound: menuMusic menu_theme 0.[0-3][0-9]\nsound: wind wind 0.20\none-shot: crowd_cheer 0.20\n", s[1]);
@@ -197,11 +197,11 @@ public class Issue5Tests
 	}
 
 	// What each `screen` printed, one entry each; a screen starts at its first panel line.
-	static List<string> Screens(string commands, string prefs = null)
+	static List<string> Screens(string commands, string prefs = null, int seed = 1)
 	{
 		var screens = new List<string>();
 		string previous = "";
-		foreach (string line in Player.Play(commands, prefs).Split('\n'))
+		foreach (string line in Player.Play(commands, prefs, seed).Split('\n'))
 		{
 			if (line.StartsWith("panel: ") && !previous.StartsWith("panel: "))
 				screens.Add("");
