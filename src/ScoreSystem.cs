@@ -128,6 +128,7 @@ public class ScoreSystem : MonoBehaviour {
 		timeMultiplicator = 0;
 
 		startTime = Time.time * 1000f;
+		lastFrameTime = Time.timeSinceLevelLoad;
 		UpdateCoinIndicator ();
 	}
 
