@@ -16,15 +16,18 @@ public class ArrowHelper : MonoBehaviour {
 	public float width = 60f;
 
 	/// <summary>
-	/// Set once the arrow has fully slid in; only Reset clears it.
+	/// Set once the arrow has fully slid in, that is once its target reached the edge; only Reset
+	/// clears it.
 	/// </summary>
 	public bool PeakReached { get; private set; }
 
 	private Camera uiCamera;
 	private Vector3 screenPos;
+	private float lastPercent;
 
 	public void Reset() {
 		PeakReached = false;
+		lastPercent = -1f;
 	}
 
 	/// <summary>
@@ -35,8 +38,11 @@ public class ArrowHelper : MonoBehaviour {
 		if(uiCamera == null)
 			uiCamera = UI.instance.uiCamera;
 
-		if(percent >= 1f)
+		// Callers work the percent out from the distance to the edge, so a target that steps past
+		// the edge between two frames, rather than onto it, shows as the percent turning down.
+		if(percent >= 1f || (lastPercent > 0f && percent < lastPercent))
 			PeakReached = true;
+		lastPercent = percent;
 
 		// The arrow's centre goes from half a width outside the edge to half a width inside it.
 		screenPos.x = Screen.width + width * (0.5f - Mathf.Clamp01(percent));
