@@ -185,11 +185,16 @@ public class HelperArrowPool : MonoBehaviour {
 		return comp;
 	}
 	
+	/// <summary>
+	/// An arrow can come back more than once: from its owner once its target is in view, from
+	/// LateUpdate once the owner's key is deactivated, and from ResetPool. Only a return while it is
+	/// out puts it in the pool, so no arrow is handed to two owners at once.
+	/// </summary>
 	public void RecicleMultArrowHelper(ArrowHelper ah) {
-		activeMultArrows.Remove(ah);
 		ah.transform.localPosition = Vector3.zero;
 		ah.gameObject.SetActive(false);
-		multArrowPool.Add(ah);		
+		if(activeMultArrows.Remove(ah))
+			multArrowPool.Add(ah);		
 	}
 	
 	public ArrowHelper GetDisrArrowHelper(GameObject go) {
@@ -204,11 +209,11 @@ public class HelperArrowPool : MonoBehaviour {
 	}
 	
 	public void RecicleDisrArrowHelper(ArrowHelper ah) {
-		activeDisrArrows.Remove(ah);
 		ah.transform.localPosition = Vector3.zero;
 		
 		ah.gameObject.SetActive(false);
-		disrArrowPool.Add(ah);		
+		if(activeDisrArrows.Remove(ah))
+			disrArrowPool.Add(ah);		
 	}
 	
 	public ArrowHelper GetTunelArrowHelper(GameObject go) {
@@ -223,11 +228,11 @@ public class HelperArrowPool : MonoBehaviour {
 	}
 	
 	public void RecicleTunelArrowHelper(ArrowHelper ah) {
-		activeTunelArrows.Remove(ah);
 		ah.transform.localPosition = Vector3.zero;
 		
 		ah.gameObject.SetActive(false);
-		tunelArrowPool.Add(ah);		
+		if(activeTunelArrows.Remove(ah))
+			tunelArrowPool.Add(ah);		
 	}
 	
 	/// <summary>
@@ -245,11 +250,11 @@ public class HelperArrowPool : MonoBehaviour {
 	}
 	
 	public void RecicleJumpArrowHelper(ArrowHelper ah) {
-		activeJumpArrows.Remove(ah);
 		ah.transform.localPosition = Vector3.zero;
 		
 		ah.gameObject.SetActive(false);
-		jumpArrowPool.Add(ah);		
+		if(activeJumpArrows.Remove(ah))
+			jumpArrowPool.Add(ah);		
 	}
 	
 	public ArrowHelper GetCoinArrowHelper(GameObject go) {
@@ -264,11 +269,11 @@ public class HelperArrowPool : MonoBehaviour {
 	}
 	
 	public void RecicleCoinArrowHelper(ArrowHelper ah) {
-		activeCoinArrows.Remove(ah);
 		ah.transform.localPosition = Vector3.zero;
 		
 		ah.gameObject.SetActive(false);
-		coinArrowPool.Add(ah);		
+		if(activeCoinArrows.Remove(ah))
+			coinArrowPool.Add(ah);		
 	}
 
 	/// <summary>
