@@ -4,8 +4,12 @@ using UnityEngine;
 public static partial class SceneBuilder
 {
 	/// <summary>
-	/// Gates come every 20 units, spawned when the skier is 15 from the last one, so none is more
-	/// than 35 ahead; a jump zone is laid 62 ahead, past every gate, every 70 to 90 units.
+	/// Gates come every 30 units, more than the 25 GateGenerator keeps clear around a jump zone, so
+	/// the gate after a zone is placed. The next is spawned once the skier is within 60 of the last
+	/// spawn point (15 after two minutes), so none is more than 90 ahead; the window is a distance
+	/// in the plane, and a skier passing the point higher or lower than that stops all gates. A
+	/// jump zone is laid 120 ahead, more than 25 past every gate, and the next once the skier is 130
+	/// to 160 past that point (more than the 120, or one is laid every frame).
 	/// </summary>
 	static void BuildWorld()
 	{
@@ -17,11 +21,11 @@ public static partial class SceneBuilder
 		slope.AddComponent<MeshGenerator>();
 
 		MeshBlocker blocker = Make("jumpZones", null).AddComponent<MeshBlocker>();
-		blocker.minGenDistance = 70;
-		blocker.maxGenDistance = 90;
+		blocker.minGenDistance = 130;
+		blocker.maxGenDistance = 160;
 		blocker.minLength = 3;
 		blocker.maxLength = 6;
-		blocker.offset = 62;
+		blocker.offset = 120;
 		blocker.helperInterval = 40;
 		blocker.startPoint = blocker.endPoint = -200;	// no zone yet, as StartGen leaves it
 		JumpVisualHelper jump = Add<JumpVisualHelper>("jumpHelper", blocker.transform);
@@ -35,15 +39,17 @@ public static partial class SceneBuilder
 		gates.multiplierGateTemplate = Gate<MultiplierGate>("gate", 0.6f, 2.5f);
 		gates.disruptionGateTemplate = Gate<DisruptionGate>("barrier", 0.6f, 2);
 		gates.tunelgateTemplate = Gate<TunelGate>("tunnelGate", 0.4f, 3);
-		gates.multiplierGateInterval = 20;
-		gates.disruptionGateInterval = 20;
-		gates.tunelGateInterval = 20;
+		gates.multiplierGateInterval = 30;
+		gates.disruptionGateInterval = 30;
+		gates.tunelGateInterval = 30;
 		gates.tunelSpawnInterval = 1;
-		gates.gateSpawnInterval = 15;
+		gates.gateSpawnInterval = 60;
 
 		CoinGenerator coins = Make("coins", null).AddComponent<CoinGenerator>();
-		coins.minDistance = 5;
-		coins.maxDistance = 10;
+		// A coin is placed when the skier passes the last one, so it comes in from beyond the right
+		// edge (about 12 ahead), where its arrow announces it.
+		coins.minDistance = 15;
+		coins.maxDistance = 30;
 		coins.topAnchor = At(Make("topAnchor", coins.transform), 0, 5).transform;
 		coins.downAnchor = At(Make("bottomAnchor", coins.transform), 0, -5).transform;
 		GameObject coin = Make("coin", templates);
