@@ -155,5 +155,6 @@ public abstract class GateLogic : MonoBehaviour {
 	}
 	
 	public void Recicle() {
+		DisableEvent();
 	}
 }

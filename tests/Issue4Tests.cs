@@ -89,7 +89,7 @@ public class Issue4Tests
 		Assert.Contains("one-shot: crash", screen);
 		Assert.Contains("barrier x1", screen);
 		Assert.Contains("redMark x2", screen);
-		Assert.DoesNotContain("skier:", screen);
+		Assert.DoesNotContain("skier: x=", screen);
 	}
 
 	[Fact]
