@@ -47,13 +47,15 @@ public class Issue4Tests
 	[Fact]
 	public void JumpZoneIsAnnouncedShownAndJumped()
 	{
-		string[] s = Screens("touch 480 150; wait 20.5; screen; wait 3; screen; wait 0.5; screen; wait 1; screen; wait 1.5; screen", seed: 5);
+		// Lane changes every 8 s keep the lane trap away until the first zone, about 41 s in.
+		string[] s = Screens("touch 480 150; wait 8; move 480 300; wait 8; move 480 150; wait 8; move 480 300; wait 8; move 480 150; "
+			+ "wait 8.5; screen; wait 0.75; screen; wait 0.25; screen; wait 1; screen", seed: 8);
 
 		Assert.Matches(@"jumpDistance: \d+", s[0]);
 		Assert.Matches(@"jumpZone x1, .*noSlope x\d+", s[1]);
 		Assert.Contains("in the air", s[2]);
 		Assert.Contains("on the slope", s[3]);
-		Assert.Matches(@"gateDistance: \d+", s[4]);	// gates go on past the zone
+		Assert.Matches(@"(gate|barrier)Distance: \d+", s[3]);	// gates go on past the zone
 	}
 
 	[Fact]

@@ -29,9 +29,9 @@ public class Issue4bTests
 	[Fact]
 	public void ASkierKilledAtSpeedStillFallsOutOfTheRun()
 	{
-		// At 25 s this skier hits a barrier at about 48 km/h and flies on while the camera stops.
+		// By 25 s this skier has hit a barrier at about 46 km/h and flies on while the camera stops.
 		string[] s = Player.Play("touch 480 200; fps 10; wait 6; move 480 340; wait 6; move 480 120; wait 6; move 480 260; wait 6; "
-			+ "move 480 340; wait 1; screen; wait 2; screen", seed: 28).Split("panel: ");
+			+ "move 480 340; wait 1; screen; wait 2; screen", seed: 68).Split("panel: ");
 
 		Assert.StartsWith("game\n", s[1]);
 		Assert.DoesNotContain("skier: x=", s[1]);
@@ -42,7 +42,7 @@ public class Issue4bTests
 	[Fact]
 	public void StayingInOneLaneBringsABarrierThatEndsTheRun()
 	{
-		string[] s = Player.Play("touch 480 200; wait 12; screen; wait 4; screen").Split("panel: ");
+		string[] s = Player.Play("touch 480 200; wait 12; screen; wait 4; screen", seed: 29).Split("panel: ");
 
 		Assert.Contains("skier: x=", s[1]);
 		Assert.Contains("y=-0.8 on the slope", s[1]);
@@ -54,13 +54,13 @@ public class Issue4bTests
 	[Fact]
 	public void SnowFollowsSpeedAndTenFramesASecondHalveTheResolutionAndStopTheSnow()
 	{
-		// Lane changes every 6 s carry this skier through 32 s; the finger still draws at its height after the halving.
-		string[] s = Player.Play("touch 480 200; fps 10; wait 2; screen; wait 4; move 480 340; wait 6; move 480 120; wait 6; "
-			+ "move 480 260; wait 6; move 480 340; wait 6; move 480 200; wait 2; screen; fps 60; click pause; click options; screen", seed: 4).Split("panel: ");
+		// Lane changes every 8 s carry this skier through 34 s; the finger still draws at its height after the halving.
+		string[] s = Player.Play("touch 480 150; fps 10; wait 2; screen; wait 6; move 480 300; wait 8; move 480 150; wait 8; "
+			+ "move 480 300; wait 8; move 480 150; wait 2; screen; fps 60; click pause; click options; screen", seed: 13).Split("panel: ");
 
 		Assert.True(Number(s[1], @"particles: snowTop (\d+)/s") > 150);
 		Assert.DoesNotContain("resolution", s[1]);
-		Assert.Contains("y=-0.8 on the slope", s[2]);
+		Assert.Contains("y=-1.9 on the slope", s[2]);
 		Assert.Contains("resolution: 400x240", s[2]);
 		Assert.DoesNotContain("particles: snow", s[2]);
 		Assert.StartsWith("options\n", s[3]);

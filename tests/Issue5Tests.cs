@@ -111,8 +111,8 @@ public class Issue5Tests
 	public void CloakDoublesScoreAndCoins()
 	{
 		string run = "click back; click play; touch 480 200; wait 3.5; screen";
-		string plain = Player.Play("click menu; click options; click cloak; click cloak; " + run);
-		string cloak = Player.Play("click menu; click options; click cloak; click save; " + run);
+		string plain = Player.Play("click menu; click options; click cloak; click cloak; " + run, seed: 4);
+		string cloak = Player.Play("click menu; click options; click cloak; click save; " + run, seed: 4);
 
 		Assert.InRange(Score(cloak) - 2 * Score(plain), -3, 3);
 		Assert.Equal(2 * (Coins(plain) - 50), Coins(cloak) - 50);
@@ -159,7 +159,7 @@ public class Issue5Tests
 	public void SoundFollowsScreensAndEvents()
 	{
 		string watch = string.Concat(Enumerable.Repeat("wait 0.25; screen; ", 40));
-		var s = Screens("wait 1; screen; touch 480 350; wait 0.2; screen; " + watch + "release; wait 6; screen", Player.NewPrefs("f fx=0.2"), 4);
+		var s = Screens("wait 1; screen; touch 480 350; wait 0.2; screen; " + watch + "release; wait 6; screen", Player.NewPrefs("f fx=0.2"), 12);
 
 		Assert.Equal("menuMusic menu_theme 0.35", Line(s[0], "sound"));
 		Assert.Matches("sound: runMusic run_theme 0.[0-3][0-9]\nsound: menuMusic menu_theme 0.[0-3][0-9]\nsound: wind wind 0.20\none-shot: crowd_cheer 0.20\n", s[1]);
