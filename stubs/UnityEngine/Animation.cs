@@ -95,7 +95,6 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { return current != null; } }
-		public bool IsPlaying(string name) { return current != null && current.name == name; }
 
 		public bool Play() { return defaultClip != null && Play(defaultClip.name); }
 		public bool Play(string name) {

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static int touchCount { get { return current.Length; } }
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-		public static Touch GetTouch(int index) { return current[index]; }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
 		// Host: the one finger is at position in this phase.

@@ -171,7 +171,6 @@ namespace UnityEngine
 
 		public Vector3 center { get { return c; } }
 		public Vector3 size { get { return ext * 2f; } }
-		public Vector3 extents { get { return ext; } }
 		public Vector3 min { get { return c - ext; } }
 		public Vector3 max { get { return c + ext; } }
 
@@ -196,9 +195,6 @@ namespace UnityEngine
 		public float time, value, inTangent, outTangent;
 
 		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) {
-			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-		}
 	}
 
 	// Keys evaluated with Hermite interpolation between them; clamped before the first and after the last.
@@ -210,10 +206,6 @@ namespace UnityEngine
 		public AnimationCurve(params Keyframe[] keys) {
 			m_Keys = (Keyframe[])keys.Clone();
 			Array.Sort(m_Keys, (p, q) => p.time.CompareTo(q.time));
-		}
-
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) {
-			return new AnimationCurve(new Keyframe(t0, v0, 0f, 0f), new Keyframe(t1, v1, 0f, 0f));
 		}
 
 		public float Evaluate(float t) {

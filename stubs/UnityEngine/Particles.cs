@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's ParticleSystem: no particles, but it keeps its state (playing, paused,
+// Stand-in for the Unity engine's ParticleSystem: no particles, but it keeps its state (playing,
 // emission on/off, rate, start speed) so the host can show it. It plays when its object becomes active
 // if playOnAwake, stops when deactivated, and comes with a ParticleSystemRenderer as in Unity.
 namespace UnityEngine
@@ -9,35 +9,18 @@ namespace UnityEngine
 		public float emissionRate = 10f;
 		public float startSpeed = 5f;
 		public bool playOnAwake = true;
-		bool playing, paused;
+		bool playing;
 
 		public bool isPlaying { get { return playing; } }
-		public bool isPaused { get { return paused; } }
 
-		// With children, the particle systems below this one do the same.
-		public void Play() { Play(true); }
-		public void Play(bool withChildren) {
-			foreach (ParticleSystem p in Targets(withChildren)) {
-				p.playing = true;
-				p.paused = false;
-			}
-		}
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) {
-			foreach (ParticleSystem p in Targets(withChildren))
-				if (p.playing) {
-					p.playing = false;
-					p.paused = true;
-				}
-		}
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) {
-			foreach (ParticleSystem p in Targets(withChildren))
-				p.playing = p.paused = false;
-		}
+		public void Play() { SetPlaying(true); }
+		public void Pause() { SetPlaying(false); }
+		public void Stop() { SetPlaying(false); }
 
-		ParticleSystem[] Targets(bool withChildren) {
-			return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new ParticleSystem[] { this };
+		// The particle systems below this one do the same, as Unity's default withChildren.
+		void SetPlaying(bool play) {
+			foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true))
+				p.playing = play;
 		}
 
 		internal override void OnAdded() {
@@ -46,9 +29,9 @@ namespace UnityEngine
 		}
 		internal override void OnActivate() {
 			if (playOnAwake)
-				Play(false);
+				playing = true;
 		}
-		internal override void OnDeactivate() { Stop(false); }
+		internal override void OnDeactivate() { playing = false; }
 
 		internal override void CopyFrom(Component source, Cloner cloner) {
 			ParticleSystem p = (ParticleSystem)source;
