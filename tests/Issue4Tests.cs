@@ -47,15 +47,15 @@ public class Issue4Tests
 	[Fact]
 	public void JumpZoneIsAnnouncedShownAndJumped()
 	{
-		// Lane changes every 8 s keep the lane trap away until the first zone, about 41 s in.
-		string[] s = Screens("touch 480 150; wait 8; move 480 300; wait 8; move 480 150; wait 8; move 480 300; wait 8; move 480 150; "
-			+ "wait 8.5; screen; wait 0.75; screen; wait 0.25; screen; wait 1; screen", seed: 8);
+		// A lane change every 6 s keeps off the lane trap; the ride down from the top lane brings speed for the first zone, at 16 s.
+		string[] s = Screens("touch 480 150; wait 6; move 480 340; wait 6; move 480 150; wait 3.6; screen; wait 1.2; screen; "
+			+ "wait 0.25; screen; wait 1.5; screen; wait 1.5; screen", seed: 6);
 
 		Assert.Matches(@"jumpDistance: \d+", s[0]);
 		Assert.Matches(@"jumpZone x1, .*noSlope x\d+", s[1]);
 		Assert.Contains("in the air", s[2]);
 		Assert.Contains("on the slope", s[3]);
-		Assert.Matches(@"(gate|barrier)Distance: \d+", s[3]);	// gates go on past the zone
+		Assert.Matches(@"gateDistance: \d+", s[4]);	// gates go on past the zone
 	}
 
 	[Fact]

@@ -42,7 +42,8 @@ public class Issue4bTests
 	[Fact]
 	public void StayingInOneLaneBringsABarrierThatEndsTheRun()
 	{
-		string[] s = Player.Play("touch 480 200; wait 12; screen; wait 4; screen", seed: 29).Split("panel: ");
+		// The lane trap's barrier is announced by 13 s; without it this run would not end by 21 s.
+		string[] s = Player.Play("touch 480 200; wait 13; screen; wait 8; screen", seed: 9).Split("panel: ");
 
 		Assert.Contains("skier: x=", s[1]);
 		Assert.Contains("y=-0.8 on the slope", s[1]);

@@ -110,9 +110,10 @@ public class Issue5Tests
 	[Fact]
 	public void CloakDoublesScoreAndCoins()
 	{
-		string run = "click back; click play; touch 480 200; wait 3.5; screen";
-		string plain = Player.Play("click menu; click options; click cloak; click cloak; " + run, seed: 4);
-		string cloak = Player.Play("click menu; click options; click cloak; click save; " + run, seed: 4);
+		// A lane change halfway meets coins at two heights.
+		string run = "click back; click play; touch 480 200; wait 4; move 480 120; wait 4; screen";
+		string plain = Player.Play("click menu; click options; click cloak; click cloak; " + run);
+		string cloak = Player.Play("click menu; click options; click cloak; click save; " + run);
 
 		Assert.InRange(Score(cloak) - 2 * Score(plain), -3, 3);
 		Assert.Equal(2 * (Coins(plain) - 50), Coins(cloak) - 50);
@@ -158,7 +159,9 @@ public class Issue5Tests
 	[Fact]
 	public void SoundFollowsScreensAndEvents()
 	{
-		string watch = string.Concat(Enumerable.Repeat("wait 0.25; screen; ", 40));
+		// The finger goes down a lane after 3 s and again after 9 s, meeting gates, coins and tunnels at more heights.
+		string watch = string.Concat(Enumerable.Range(0, 60).Select(i =>
+			(i == 12 ? "move 480 180; " : i == 36 ? "move 480 100; " : "") + "wait 0.25; screen; "));
 		var s = Screens("wait 1; screen; touch 480 350; wait 0.2; screen; " + watch + "release; wait 6; screen", Player.NewPrefs("f fx=0.2"), 12);
 
 		Assert.Equal("menuMusic menu_theme 0.35", Line(s[0], "sound"));
