@@ -128,18 +128,6 @@ public class Issue4Tests
 	}
 
 	[Fact]
-	public void CloakCountsEachCoinTwice()
-	{
-		string run = "click menu; click options; {0}; click back; click play; touch 480 60; wait 8; screen";
-		string plain = Screens(string.Format(run, "wait 0.0167"))[0];
-		string cloak = Screens(string.Format(run, "click cloak"))[0];
-
-		Assert.Contains("cloakPart x4", cloak);
-		Assert.True(Number(plain, "coins") > 50);
-		Assert.Equal(2 * (Number(plain, "coins") - 50), Number(cloak, "coins") - 50);
-	}
-
-	[Fact]
 	public void MagnetCountsDownAndWaitsForItsCooldown()
 	{
 		string[] s = Screens("touch 480 300; wait 1; click magnet; screen; wait 4.5; screen; wait 1; screen; click magnet; screen");

@@ -19,14 +19,14 @@ public class Issue5Tests
 		Assert.DoesNotContain("snowTop", s[1]);
 		Assert.Equal(Skier(s[0]), Skier(s[1]));
 		Assert.Contains("resumeTimer: 3\n", s[2]);
-		Assert.Equal(Score(s[0]), Score(s[2]));
+		Assert.Equal(Player.Score(s[0]), Player.Score(s[2]));
 		Assert.Contains("resumeTimer: 2\n", s[3]);
 		Assert.StartsWith("panel: game\n", s[3]);
 		Assert.Contains("resumeTimer: 1\n", s[4]);
 		Assert.DoesNotContain("resumeTimer", s[5]);
 		Assert.Contains("particles: snowTop", s[5]);
 		Assert.NotEqual(Skier(s[0]), Skier(s[5]));
-		Assert.InRange(Score(s[5]) - Score(s[0]), 1, 300);
+		Assert.InRange(Player.Score(s[5]) - Player.Score(s[0]), 1, 300);
 	}
 
 	[Fact]
@@ -115,7 +115,7 @@ public class Issue5Tests
 		string plain = Player.Play("click menu; click options; click cloak; click cloak; " + run);
 		string cloak = Player.Play("click menu; click options; click cloak; click save; " + run);
 
-		Assert.InRange(Score(cloak) - 2 * Score(plain), -3, 3);
+		Assert.InRange(Player.Score(cloak) - 2 * Player.Score(plain), -3, 3);
 		Assert.Equal(2 * (Coins(plain) - 50), Coins(cloak) - 50);
 		Assert.True(Coins(plain) > 50);
 	}
@@ -233,11 +233,6 @@ public class Issue5Tests
 	static string Skier(string screen)
 	{
 		return Line(screen, "skier");
-	}
-
-	static int Score(string screen)
-	{
-		return int.Parse(Line(screen, "score").Replace(".", ""));
 	}
 
 	static int Coins(string screen)

@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Starting the game and a run, as a new player would.</summary>
@@ -17,11 +15,6 @@ public class LaunchTests
 		Assert.StartsWith("game\n", screens[2]);
 		Assert.Matches(@"speed: [0-9.]+ km/h", screens[2]);
 		Assert.Matches(@"skier: x=\S+ y=\S+ (on the slope|in the air)", screens[2]);
-		Assert.True(Score(screens[3]) > Score(screens[2]));
-	}
-
-	static int Score(string screen)
-	{
-		return int.Parse(Regex.Match(screen, @"score: ([0-9.]+)").Groups[1].Value.Replace(".", ""));
+		Assert.True(Player.Score(screens[3]) > Player.Score(screens[2]));
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Plays the game as a person would: starts the host with a seed and a prefs file, types the
@@ -40,5 +41,11 @@ static class Player
 		string path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 		File.WriteAllLines(path, lines);
 		return path;
+	}
+
+	/// <summary>The score a printed screen shows, without the dots between thousands.</summary>
+	public static int Score(string screen)
+	{
+		return int.Parse(Regex.Match(screen, @"(?m)^score: ([0-9.]+)").Groups[1].Value.Replace(".", ""));
 	}
 }
