@@ -41,8 +41,8 @@ public class HelperArrowPool : MonoBehaviour {
 
 	private Dictionary<GameObject,ArrowHelper> activeArrows;
 	/// <summary>
-	/// Copying the keys into this buffer lets LateUpdate remove entries while it loops. It holds 10
-	/// keys, so more than 10 keyed arrows at once overflow the copy.
+	/// Copying the keys into this buffer lets LateUpdate remove entries while it loops. It starts
+	/// at 10 keys and grows when more keyed arrows are out at once.
 	/// </summary>
 	private GameObject[] keys;
 
@@ -134,6 +134,8 @@ public class HelperArrowPool : MonoBehaviour {
 	/// copied buffer can be skipped this frame. They are collected on a later frame.
 	/// </summary>
 	void LateUpdate() {
+		if(keys.Length < activeArrows.Count)
+			keys = new GameObject[activeArrows.Count];
 		activeArrows.Keys.CopyTo(keys,0);
 		
 		for(int i=0;i<activeArrows.Keys.Count;i++) {
