@@ -225,6 +225,7 @@ public class GateGenerator : MonoBehaviour
 		for (int i = 0; i < multiplicationActiveGates.Count; i++)
 		{
 			gateComp = multiplicationActiveGates[i];
+			gateComp.Recicle();
 			gateComp.gameObject.SetActive(false);
 			multiplierGatePool.Add(gateComp);
 		}
@@ -233,6 +234,7 @@ public class GateGenerator : MonoBehaviour
 		for (int i = 0; i < disruptionActiveGates.Count; i++)
 		{
 			gateComp = disruptionActiveGates[i];
+			gateComp.Recicle();
 			gateComp.gameObject.SetActive(false);
 			disruptionGatePool.Add(gateComp);
 		}
@@ -241,6 +243,7 @@ public class GateGenerator : MonoBehaviour
 		for (int i = 0; i < tunelActiveGates.Count; i++)
 		{
 			gateComp = tunelActiveGates[i];
+			gateComp.Recicle();
 			gateComp.gameObject.SetActive(false);
 			tunelGatePool.Add(gateComp);
 		}

@@ -279,7 +279,8 @@ public class HelperArrowPool : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns every active arrow to its pool. activeArrows is left as it is.
+	/// Returns every active arrow to its pool and forgets their keys, so LateUpdate does not take
+	/// them back again once handed to new owners.
 	/// </summary>
 	public void ResetPool() {
 		for(int i=0;i<activeMultArrows.Count;i++) {
@@ -317,6 +318,7 @@ public class HelperArrowPool : MonoBehaviour {
 		activeJumpArrows.Clear();
 		activeCoinArrows.Clear();
 		activeTunelArrows.Clear();
+		activeArrows.Clear();
 	}
 
 	private bool PointIsOnScreen(Vector3 pos) {
