@@ -73,6 +73,7 @@ public class TunelGate : GateLogic {
 				} else {
 					HelperArrowPool.instance.RecicleTunelArrowHelper(arrowHelper);
 					arrowHelper.gameObject.SetActive(false);
+					arrowHelper = null;
 					activeArrowHelper = false;
 					imActive = false;
 				}
@@ -132,7 +133,7 @@ public class TunelGate : GateLogic {
 	/// </summary>
 	protected override void DisableEvent() {
 		if (nextGate == null && arrowHelper != null) {
-			HelperArrowPool.instance.RecicleMultArrowHelper(arrowHelper);
+			HelperArrowPool.instance.RecicleTunelArrowHelper(arrowHelper);
 			arrowHelper.gameObject.SetActive(false);
 			arrowHelper = null;
 		}
