@@ -389,7 +389,7 @@ public class GateGenerator : MonoBehaviour
 			gate.transform.position = position;
 			gate.SetActive(true);
 			gateComp.GateLogicInitialization(playerRef, mainCamera, sharedInstance);
-			(gateComp as TunelGate).previousGate = tunelActiveGates[tunelActiveGates.Count - 1] as TunelGate;
+			(gateComp as TunelGate).previousGate = tunelActiveGates[tunelActiveGates.Count - 2] as TunelGate;
 			lastSpawn = position;
 			gateEnd = position;
 			gateEnd.x += minDistanceBeetween;
