@@ -96,12 +96,13 @@ public class CoinGenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// These coins are not disabled here and stay in the magnet's tracking list.
+	/// Disables the coins as LateUpdate does, so none stays in the magnet's tracking list.
 	/// </summary>
 	public void ClearCoins() {
 		for(int i = 0 ; i < activeCoins.Count ; i ++) {
 			currentCoin = activeCoins[i];
 			currentCoin.gameObject.SetActive(false);
+			currentCoin.DisableCoin();
 			coinPool.Add(currentCoin);
 		}
 		activeCoins.Clear();
