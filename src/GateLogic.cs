@@ -56,6 +56,8 @@ public abstract class GateLogic : MonoBehaviour {
 		// Only x is set, so the entry point is the right screen edge at screen y 0 and depth 0.
 		screenEntryPoint.x = Screen.width;
 		worldEntryPoint = mainCamera.ScreenToWorldPoint(screenEntryPoint);
+		worldEntryPoint.y = mTrans.position.y;
+		worldEntryPoint.z = 0;
 		maxDist = Vector3.Distance(mTrans.position,worldEntryPoint);
 
 		topPoint.y = Screen.height;

@@ -72,6 +72,18 @@ public class Issue4Tests
 		Assert.DoesNotContain("gateDistance", s[1]);	// its arrow left as it came into view
 	}
 
+	[Fact]
+	public void GateArrowIsHalfInOnceItsGateHasComeHalfWay()
+	{
+		string[] s = Screens("touch 480 200; wait 0.1; screen; wait 1.7; screen; wait 0.1; screen");
+
+		float atSpawn = Number(s[0], "gateDistance");
+		Assert.True(Number(s[1], "gateDistance") > atSpawn / 2);
+		Assert.DoesNotContain("picture gateArrow", s[1]);
+		Assert.True(Number(s[2], "gateDistance") <= atSpawn / 2);
+		Assert.Contains("picture gateArrow", s[2]);
+	}
+
 	[Theory]
 	[InlineData(2, LowThenHigh + "wait 0.5", "multiplier: 2\n", "one-shot: gate_pass")]	// through on the slope: +1
 	[InlineData(2, LowThenHigh + "wait 2", "multiplier: 1\n", "one-shot: gate_miss")]	// missed: 2 * 2/3, rounded down
