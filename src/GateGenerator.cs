@@ -357,6 +357,7 @@ public class GateGenerator : MonoBehaviour
 		gate.SetActive(true);
 		ArrowHelper sharedInstance = HelperArrowPool.instance.GetTunelArrowHelper(gateComp.gameObject);
 		gateComp.GateLogicInitialization(playerRef, mainCamera, sharedInstance);
+		(gateComp as TunelGate).previousGate = (gateComp as TunelGate).nextGate = null;
 		gateStart = position;
 		gateStart.x -= minDistanceBeetween;
 		lastSpawn = position;
@@ -390,6 +391,7 @@ public class GateGenerator : MonoBehaviour
 			gate.SetActive(true);
 			gateComp.GateLogicInitialization(playerRef, mainCamera, sharedInstance);
 			(gateComp as TunelGate).previousGate = tunelActiveGates[tunelActiveGates.Count - 2] as TunelGate;
+			(gateComp as TunelGate).nextGate = null;
 			lastSpawn = position;
 			gateEnd = position;
 			gateEnd.x += minDistanceBeetween;

@@ -118,6 +118,19 @@ public class Issue4Tests
 	}
 
 	[Fact]
+	public void NoTunnelArrowStaysOnTheGameOverScreen()
+	{
+		// The first run ends while a tunnel is being laid, so later tunnels are laid from gates that
+		// come back out of turn; the fifth run dies with its tunnel ahead.
+		string run = "touch 480 200; wait 10; release; wait 3; screen; click continue; wait 1.5; ";
+		string[] s = Screens("touch 480 200; wait 9; release; wait 3; click continue; wait 1.5; " + run + run + run + run);
+
+		Assert.Equal(4, s.Length);
+		Assert.All(s, screen => Assert.Contains("panel: gameOver", screen));
+		Assert.All(s, screen => Assert.DoesNotContain("Distance", screen));
+	}
+
+	[Fact]
 	public void EveryRunAnnouncesItsFirstTwoGates()
 	{
 		string run = "touch 480 200; wait 1; screen; wait 3; release; wait 3; click continue; wait 1.5; ";
