@@ -163,9 +163,8 @@ public class GateGenerator : MonoBehaviour
 			if (mainCamera.WorldToScreenPoint(multiplicationActiveGates[i].transform.position).x < -200)
 			{
 				gateComp = multiplicationActiveGates[i];
-				// After RemoveAt the next gate moves into index i and is then skipped by i++, so
-				// at most every other off-screen gate is recycled each frame.
-				multiplicationActiveGates.RemoveAt(i);
+				// The next gate moves into index i, so i steps back to check it this frame too.
+				multiplicationActiveGates.RemoveAt(i--);
 				gateComp.Recicle();
 				gateComp.gameObject.SetActive(false);
 				multiplierGatePool.Add(gateComp);
@@ -178,7 +177,7 @@ public class GateGenerator : MonoBehaviour
 			if (mainCamera.WorldToScreenPoint(disruptionActiveGates[i].transform.position).x < -200)
 			{
 				gateComp = disruptionActiveGates[i];
-				disruptionActiveGates.RemoveAt(i);
+				disruptionActiveGates.RemoveAt(i--);
 				gateComp.Recicle();
                 gateComp.gameObject.SetActive(false);
                 disruptionGatePool.Add(gateComp);
@@ -191,7 +190,7 @@ public class GateGenerator : MonoBehaviour
 			if (mainCamera.WorldToScreenPoint(tunelActiveGates[i].transform.position).x < -200)
 			{
 				gateComp = tunelActiveGates[i];
-				tunelActiveGates.RemoveAt(i);
+				tunelActiveGates.RemoveAt(i--);
 				gateComp.Recicle();
                 gateComp.gameObject.SetActive(false);
                 tunelGatePool.Add(gateComp);
