@@ -435,7 +435,8 @@ public class GateGenerator : MonoBehaviour
 
 	/// <summary>
 	/// Chooses a height band from a roll of 0 to 99 and draws a height inside it; a roll of exactly
-	/// 66 hits none of the bands, and a spent band falls through to a plain uniform height.
+	/// 66 hits none of the bands, and a spent band rolls again, up to three times before a plain
+	/// uniform height.
 	/// </summary>
 	float GenerateGateHeight(float min, float max, int count = 0)
 	{
@@ -453,7 +454,7 @@ public class GateGenerator : MonoBehaviour
 					top += top >= .9f ? 0 : amount;
 					return UnityEngine.Random.Range(min + h * (amount), min + h * (.66f));
 				}
-				else GenerateGateHeight(min, max, count++);
+				else return GenerateGateHeight(min, max, count + 1);
 			}
 			if (prob < 33)
 			{
@@ -463,7 +464,7 @@ public class GateGenerator : MonoBehaviour
 					mid += mid >= .9f ? 0 : amount;
 					return UnityEngine.Random.Range(min, min + h * (amount));
 				}
-				else GenerateGateHeight(min, max, count++);
+				else return GenerateGateHeight(min, max, count + 1);
 			}
 			if (prob > 66)
 			{
@@ -473,7 +474,7 @@ public class GateGenerator : MonoBehaviour
 					bot += bot >= .9f ? 0 : amount;
 					return UnityEngine.Random.Range(min + h * (.66f), min + h);
 				}
-				else GenerateGateHeight(min, max, count++);
+				else return GenerateGateHeight(min, max, count + 1);
 			}
 		}
 		return UnityEngine.Random.Range(min, max);
