@@ -163,9 +163,8 @@ public class GateGenerator : MonoBehaviour
 			if (mainCamera.WorldToScreenPoint(multiplicationActiveGates[i].transform.position).x < -200)
 			{
 				gateComp = multiplicationActiveGates[i];
-				// After RemoveAt the next gate moves into index i and is then skipped by i++, so
-				// at most every other off-screen gate is recycled each frame.
-				multiplicationActiveGates.RemoveAt(i);
+				// The next gate moves into index i, so i steps back to check it this frame too.
+				multiplicationActiveGates.RemoveAt(i--);
 				gateComp.Recicle();
 				gateComp.gameObject.SetActive(false);
 				multiplierGatePool.Add(gateComp);
@@ -178,7 +177,7 @@ public class GateGenerator : MonoBehaviour
 			if (mainCamera.WorldToScreenPoint(disruptionActiveGates[i].transform.position).x < -200)
 			{
 				gateComp = disruptionActiveGates[i];
-				disruptionActiveGates.RemoveAt(i);
+				disruptionActiveGates.RemoveAt(i--);
 				gateComp.Recicle();
                 gateComp.gameObject.SetActive(false);
                 disruptionGatePool.Add(gateComp);
@@ -191,7 +190,7 @@ public class GateGenerator : MonoBehaviour
 			if (mainCamera.WorldToScreenPoint(tunelActiveGates[i].transform.position).x < -200)
 			{
 				gateComp = tunelActiveGates[i];
-				tunelActiveGates.RemoveAt(i);
+				tunelActiveGates.RemoveAt(i--);
 				gateComp.Recicle();
                 gateComp.gameObject.SetActive(false);
                 tunelGatePool.Add(gateComp);
@@ -225,6 +224,7 @@ public class GateGenerator : MonoBehaviour
 		for (int i = 0; i < multiplicationActiveGates.Count; i++)
 		{
 			gateComp = multiplicationActiveGates[i];
+			gateComp.Recicle();
 			gateComp.gameObject.SetActive(false);
 			multiplierGatePool.Add(gateComp);
 		}
@@ -233,6 +233,7 @@ public class GateGenerator : MonoBehaviour
 		for (int i = 0; i < disruptionActiveGates.Count; i++)
 		{
 			gateComp = disruptionActiveGates[i];
+			gateComp.Recicle();
 			gateComp.gameObject.SetActive(false);
 			disruptionGatePool.Add(gateComp);
 		}
@@ -241,6 +242,7 @@ public class GateGenerator : MonoBehaviour
 		for (int i = 0; i < tunelActiveGates.Count; i++)
 		{
 			gateComp = tunelActiveGates[i];
+			gateComp.Recicle();
 			gateComp.gameObject.SetActive(false);
 			tunelGatePool.Add(gateComp);
 		}
@@ -354,6 +356,7 @@ public class GateGenerator : MonoBehaviour
 		gate.SetActive(true);
 		ArrowHelper sharedInstance = HelperArrowPool.instance.GetTunelArrowHelper(gateComp.gameObject);
 		gateComp.GateLogicInitialization(playerRef, mainCamera, sharedInstance);
+		(gateComp as TunelGate).previousGate = (gateComp as TunelGate).nextGate = null;
 		gateStart = position;
 		gateStart.x -= minDistanceBeetween;
 		lastSpawn = position;
@@ -386,7 +389,8 @@ public class GateGenerator : MonoBehaviour
 			gate.transform.position = position;
 			gate.SetActive(true);
 			gateComp.GateLogicInitialization(playerRef, mainCamera, sharedInstance);
-			(gateComp as TunelGate).previousGate = tunelActiveGates[tunelActiveGates.Count - 1] as TunelGate;
+			(gateComp as TunelGate).previousGate = tunelActiveGates[tunelActiveGates.Count - 2] as TunelGate;
+			(gateComp as TunelGate).nextGate = null;
 			lastSpawn = position;
 			gateEnd = position;
 			gateEnd.x += minDistanceBeetween;
@@ -431,7 +435,8 @@ public class GateGenerator : MonoBehaviour
 
 	/// <summary>
 	/// Chooses a height band from a roll of 0 to 99 and draws a height inside it; a roll of exactly
-	/// 66 hits none of the bands, and a spent band falls through to a plain uniform height.
+	/// 66 hits none of the bands, and a spent band rolls again, up to three times before a plain
+	/// uniform height.
 	/// </summary>
 	float GenerateGateHeight(float min, float max, int count = 0)
 	{
@@ -449,7 +454,7 @@ public class GateGenerator : MonoBehaviour
 					top += top >= .9f ? 0 : amount;
 					return UnityEngine.Random.Range(min + h * (amount), min + h * (.66f));
 				}
-				else GenerateGateHeight(min, max, count++);
+				else return GenerateGateHeight(min, max, count + 1);
 			}
 			if (prob < 33)
 			{
@@ -459,7 +464,7 @@ public class GateGenerator : MonoBehaviour
 					mid += mid >= .9f ? 0 : amount;
 					return UnityEngine.Random.Range(min, min + h * (amount));
 				}
-				else GenerateGateHeight(min, max, count++);
+				else return GenerateGateHeight(min, max, count + 1);
 			}
 			if (prob > 66)
 			{
@@ -469,7 +474,7 @@ public class GateGenerator : MonoBehaviour
 					bot += bot >= .9f ? 0 : amount;
 					return UnityEngine.Random.Range(min + h * (.66f), min + h);
 				}
-				else GenerateGateHeight(min, max, count++);
+				else return GenerateGateHeight(min, max, count + 1);
 			}
 		}
 		return UnityEngine.Random.Range(min, max);
