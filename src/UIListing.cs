@@ -102,14 +102,18 @@ public class UIListing : MonoBehaviour {
 
 	/// <summary>
 	/// Passing back the returned item updates that message in place and resets its timer; once it
-	/// has started fading, a fresh pool item is taken. Returns null before the game starts.
+	/// has started fading or gone back to the pool, a fresh pool item is taken. Returns null before
+	/// the game starts, or while all ten labels are shown.
 	/// </summary>
 	public ListItem AddMessage(string message, ListItem itm = null) {
 		if (!GameController.GameStarted) {
 			return null;
 		}
 
-		if (itm == null || itm.reachedAlpha) {
+		if (itm == null || itm.reachedAlpha || itemPool.Contains(itm)) {
+			if (itemPool.Count == 0) {
+				return null;
+			}
 			itm = itemPool[0];
 			itemPool.RemoveAt(0);
 		}
