@@ -77,10 +77,9 @@ public class TeckInfo : MonoBehaviour {
 		infoLabel.text = "Level " + level + ":\n";
 		// The cooldown shown is always 45, not read from a table.
 		infoLabel.text += "Cooldown: " + 45f.ToString("F0") + "\n";
-		// Cloak duration is indexed by level itself, not level-1 as in the magnet and ski tables.
-		infoLabel.text += "Duration: " + TeckUpgrades.CloakDuration[level].ToString("F0") + "\n\n";
+		infoLabel.text += "Duration: " + TeckUpgrades.CloakDuration[level-1].ToString("F0") + "\n\n";
 		level++;
-		if(level >= TeckUpgrades.cloakMaxLevel)
+		if(level > TeckUpgrades.cloakMaxLevel)
 			infoLabel.text += "Upgrade Cost: At Max Level";
 		else
 			infoLabel.text += "Upgrade Cost: " + (SavedConfig.instance.CheckCloakLevel(level) == 1 ? "Unlocked": TeckUpgrades.CloakUpgradeCost[level-1] + " coins");
