@@ -37,11 +37,10 @@ public class ShopManager : MonoBehaviour {
 		if(dummy) {
 			previewChar.SetHeadItem(SavedConfig.instance.headSlot);
 			previewChar.SetNecktem(SavedConfig.instance.neckSlot);
-			previewChar.SetJacketItem(SavedConfig.instance.jacketSlot, SavedConfig.instance.sleeveLeftSlot, SavedConfig.instance.sleeveRightSlot);
+			previewChar.SetJacketItem(SavedConfig.instance.jacketSlot, SavedConfig.instance.sleeveRightSlot, SavedConfig.instance.sleeveLeftSlot);
 		} else {
 			PointToPointMovement.instance.itemHandler.SetHeadItem(SavedConfig.instance.headSlot);
 			PointToPointMovement.instance.itemHandler.SetNecktem(SavedConfig.instance.neckSlot);
-			// The sleeve arguments are passed in the opposite order from the preview branch above.
 			PointToPointMovement.instance.itemHandler.SetJacketItem(SavedConfig.instance.jacketSlot, SavedConfig.instance.sleeveRightSlot, SavedConfig.instance.sleeveLeftSlot);
 		}
 	}
