@@ -9,12 +9,19 @@ public class ItemInfo : System.IComparable {
 	public string itemNameThird;
 	public int coinCost;
 
+	private float sortKey = -1;
+
 	public int CompareTo(object obj) {
 		if (obj == null)
 			return 1;
-		// Returns a random order so Sort shuffles the shop items. The result is not a consistent
-		// comparison.
-		return Random.Range(-2, 2);
+		// Each item draws one random key when first compared, so Sort shuffles the shop items by a
+		// consistent comparison.
+		ItemInfo other = (ItemInfo)obj;
+		if (sortKey < 0)
+			sortKey = Random.value;
+		if (other.sortKey < 0)
+			other.sortKey = Random.value;
+		return sortKey.CompareTo(other.sortKey);
 	}
 }
 
