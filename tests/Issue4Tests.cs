@@ -49,7 +49,7 @@ public class Issue4Tests
 	{
 		// A lane change every 6 s keeps off the lane trap; the ride down from the top lane brings speed for the first zone, at 16 s.
 		string[] s = Screens("touch 480 150; wait 6; move 480 340; wait 6; move 480 150; wait 3.6; screen; wait 1.2; screen; "
-			+ "wait 0.25; screen; wait 1.5; screen; wait 1.5; screen", seed: 6);
+			+ "wait 0.25; screen; wait 1.5; screen; wait 1.5; screen", seed: 13);
 
 		Assert.Matches(@"jumpDistance: \d+", s[0]);
 		Assert.Matches(@"jumpZone x1, .*noSlope x\d+", s[1]);
@@ -61,7 +61,7 @@ public class Issue4Tests
 	[Fact]
 	public void GateIsAnnouncedAndPassedInTheAir()
 	{
-		string[] s = Screens(LowThenHigh + "screen; wait 2; screen", seed: 6);
+		string[] s = Screens(LowThenHigh + "screen; wait 2; screen", seed: 22);
 
 		Assert.Matches(@"gateDistance: \d+", s[0]);
 		Assert.Contains("multiplier: 1\n", s[0]);
@@ -97,7 +97,7 @@ public class Issue4Tests
 	[Fact]
 	public void TunnelChainScoreGrowsAndRaisesTheMultiplier()
 	{
-		string[] s = Screens("touch 480 200; wait 10; screen; wait 0.5; screen; wait 2; screen");
+		string[] s = Screens("touch 480 200; wait 10; screen; wait 0.5; screen; wait 2; screen", seed: 50);
 
 		Assert.Contains("one-shot: tunnel_ping", s[0]);
 		Assert.True(Number(s[1], @"scoreInfo: \+") > Number(s[0], @"scoreInfo: \+"));
@@ -118,7 +118,7 @@ public class Issue4Tests
 	[Fact]
 	public void CoinIsAnnouncedAndCollected()
 	{
-		string[] s = Screens("touch 480 100; wait 4; screen; wait 2; screen", seed: 3);
+		string[] s = Screens("touch 480 100; wait 4; screen; wait 2; screen", seed: 128);
 
 		Assert.Matches(@"coinDistance: \d+", s[0]);
 		Assert.Contains("coins: 50\n", s[0]);

@@ -162,7 +162,7 @@ public class Issue5Tests
 		// The finger goes down a lane after 3 s and again after 9 s, meeting gates, coins and tunnels at more heights.
 		string watch = string.Concat(Enumerable.Range(0, 60).Select(i =>
 			(i == 12 ? "move 480 180; " : i == 36 ? "move 480 100; " : "") + "wait 0.25; screen; "));
-		var s = Screens("wait 1; screen; touch 480 350; wait 0.2; screen; " + watch + "release; wait 6; screen", Player.NewPrefs("f fx=0.2"), 12);
+		var s = Screens("wait 1; screen; touch 480 350; wait 0.2; screen; " + watch + "release; wait 6; screen", Player.NewPrefs("f fx=0.2"), 9);
 
 		Assert.Equal("menuMusic menu_theme 0.35", Line(s[0], "sound"));
 		Assert.Matches("sound: runMusic run_theme 0.[0-3][0-9]\nsound: menuMusic menu_theme 0.[0-3][0-9]\nsound: wind wind 0.20\none-shot: crowd_cheer 0.20\n", s[1]);
