@@ -15,8 +15,8 @@ public class CommonLibrary : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Takes milliseconds: 3723456 gives "01:02:03:456". Milliseconds are not zero-padded, and
-	/// hours wrap at 60.
+	/// Takes milliseconds: 3723456 gives "01:02:03:456", 5007 gives "00:00:05:007". Hours wrap at
+	/// 60.
 	/// </summary>
 	public static string FormatTime(int time) {
 		string ret = string.Empty;
@@ -31,7 +31,7 @@ public class CommonLibrary : MonoBehaviour {
     	ret     = hrs > 9 ? hrs + ":" : "0"+ hrs + ":";
     	ret    += mins > 9 ? mins + ":" : "0" + mins + ":";
     	ret    += secs > 9 ? secs + ":" : "0" + secs + ":";
-    	ret    += ms;
+    	ret    += ms.ToString("000");
     	return ret;
 	}
 

@@ -129,7 +129,7 @@ public class Issue5Tests
 
 		Assert.Contains("rank: Nr 2 in HighScore\n", s[0]);
 		string run = Line(s[0], "finalScore") + "   " + Line(s[0], "time");
-		string table = "place1:  90.000   01:02:03:456\nplace2:  " + run + "\nplace3:  500   00:01:01:0\nplace4: <<no record>>\n";
+		string table = "place1:  90.000   01:02:03:456\nplace2:  " + run + "\nplace3:  500   00:01:01:000\nplace4: <<no record>>\n";
 		Assert.Contains(table, s[1]);
 		Assert.Contains(table, next[0]);
 		Assert.Equal(new[] { "2" }, Arrows(s[1]));

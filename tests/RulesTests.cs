@@ -16,7 +16,7 @@ public class RulesTests
 
 	[Theory]
 	[InlineData(3723456, "01:02:03:456")]
-	[InlineData(5007, "00:00:05:7")]
+	[InlineData(5007, "00:00:05:007")]
 	public void TimeIsHoursMinutesSecondsMilliseconds(int ms, string shown)
 	{
 		Assert.Equal(shown, CommonLibrary.FormatTime(ms));
