@@ -22,7 +22,7 @@ public class MagnetItem : MonoBehaviour
 		{
 			return;
 		}
-		// The cost is indexed by the current level, so entry 0 is the price from level 1 to 2.
+		// The cost is indexed by the current level, so entry 1 is the price from level 1 to 2.
 		if (ScoreSystem.Instance.Coins >= TeckUpgrades.MagnetUpgradeCost[level])
 		{
 			ScoreSystem.Instance.Coins -= TeckUpgrades.MagnetUpgradeCost[level];
