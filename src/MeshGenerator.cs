@@ -279,19 +279,19 @@ public class MeshGenerator : MonoBehaviour
 								newVert.Add (meshPoint [3]);
 								
 								terrainPoints.AddPoint (meshPoint [3]);
-							}
 
-							meshPoint = GetMeshCornersForBottomSide(newVert.buffer[newVert.size-1], MeshBlocker.instance.GetStartPoint(mouseWorldPoint + Vector3.right*(MeshBlocker.instance.startPoint-newVert.buffer[newVert.size-1].x)));
-							newVert.Add (meshPoint [0]);
-							newVert.Add (meshPoint [1]);
-							newVert.Add (meshPoint [2]);
-							newVert.Add (meshPoint [3]);
-							
-							terrainPoints.AddPoint (meshPoint [1]);
-							terrainPoints.AddPoint (meshPoint [3]);
-							
-							ParalaxMesh.Instance.AddMeshPoint(meshPoint[1]);
-							ParalaxMesh.Instance.AddMeshPoint(meshPoint[3]);
+								meshPoint = GetMeshCornersForBottomSide(newVert.buffer[newVert.size-1], MeshBlocker.instance.GetStartPoint(mouseWorldPoint + Vector3.right*(MeshBlocker.instance.startPoint-newVert.buffer[newVert.size-1].x)));
+								newVert.Add (meshPoint [0]);
+								newVert.Add (meshPoint [1]);
+								newVert.Add (meshPoint [2]);
+								newVert.Add (meshPoint [3]);
+								
+								terrainPoints.AddPoint (meshPoint [1]);
+								terrainPoints.AddPoint (meshPoint [3]);
+								
+								ParalaxMesh.Instance.AddMeshPoint(meshPoint[1]);
+								ParalaxMesh.Instance.AddMeshPoint(meshPoint[3]);
+							}
 
 							// The next allowed touch goes through the firstTap path and starts a
 							// fresh piece after the zone.
