@@ -324,5 +324,7 @@ public class ParalaxMesh : ParalaxBase
 			goTrans.gameObject.SetActive(false);
 			objPool.Add(goTrans);
 		}
+		// The prop held in goRef is back in the pool too, so it is not spawned from there again.
+		blockRandom = false;
 	}
 }
