@@ -56,9 +56,9 @@ public class TrapMaker : MonoBehaviour {
 	}
 
 	void Update() {
-		// Computed before the pause check; after two minutes of LevelDuration in ms the limit
-		// falls from 10 s to 5 s.
-		laneTime = 10.0f - 5f*ScoreSystem.Instance.LevelDuration/(2f*60000);
+		// Computed before the pause check; over two minutes of LevelDuration in ms the limit
+		// falls from 10 s to 5 s, and stays there.
+		laneTime = 10.0f - 5f*Mathf.Min(ScoreSystem.Instance.LevelDuration, 2f*60000)/(2f*60000);
 
 		if(!GameController.GameStarted || GameController.GamePaused) 
 			return;
