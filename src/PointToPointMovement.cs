@@ -432,13 +432,12 @@ public class PointToPointMovement : MonoBehaviour {
 	Vector3 UpcomingDirection (Vector3 refPos)
 	{
 		Vector3 final = Vector3.zero;
-		// Averages up to 10 lookahead points, relative to refPos. The divisor i + 1 is one more
-		// than the count actually summed.
+		// Averages up to 10 lookahead points, relative to refPos.
 		for (int i = 0; i < lPsize; ++i) {
 			if (pointList.size > i)
 				final += pointList.buffer [i];
 			else {
-				final /= (i + 1);
+				final /= i;
 				final -= refPos;
 				return final.normalized;
 			}
