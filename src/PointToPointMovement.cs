@@ -342,7 +342,7 @@ public class PointToPointMovement : MonoBehaviour {
 		Vector3 magnitudeLeft = target - Speed;
 		while (magnitudeLeft.magnitude > 0) {
 			Speed += magnitudeLeft * Time.deltaTime * 2f;
-			magnitudeLeft = Vector3.MoveTowards(magnitudeLeft, Vector3.zero, magnitudeLeft.magnitude * Time.deltaTime);
+			magnitudeLeft = Vector3.MoveTowards(magnitudeLeft, Vector3.zero, magnitudeLeft.magnitude * Time.deltaTime * 2f);
 			yield return new WaitForEndOfFrame();
 			yield return new WaitForEndOfFrame();
 		}

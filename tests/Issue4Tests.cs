@@ -37,11 +37,12 @@ public class Issue4Tests
 	[Fact]
 	public void LiftingTheFingerEndsTheSlopeAndASlowJumpIsBoosted()
 	{
-		string[] s = Screens("touch 480 200; wait 3; screen; release; wait 0.6; screen; touch 600 60; wait 1.5; screen");
+		string[] s = Screens("touch 480 200; wait 3; screen; release; wait 0.6; screen; touch 600 60; wait 1.5; screen; wait 4; screen");
 
 		Assert.Contains("in the air", s[1]);
 		Assert.True(Number(s[1], "speed") > Number(s[0], "speed"));
 		Assert.Contains("on the slope", s[2]);
+		Assert.InRange(Number(s[3], "speed"), 30, 37.5);	// boosted up to medium speed on the flat, not beyond
 	}
 
 	[Fact]
