@@ -451,8 +451,8 @@ public class PointToPointMovement : MonoBehaviour {
 	{
 		// Shifts the history one slot so index 0 always holds the newest point; the size caps at
 		// lPsize.
-		if (prevPointssize > 1) {
-			for (int i = prevPointssize - 1; i > 0; --i) {
+		if (prevPointssize > 0) {
+			for (int i = prevPointssize < lPsize ? prevPointssize : lPsize - 1; i > 0; --i) {
 				prevPoints [i] = prevPoints [i - 1];
 			}
 		}
