@@ -350,8 +350,7 @@ public class PointToPointMovement : MonoBehaviour {
 	#endregion
 
 	/// <summary>
-	/// Removing while indexing forward skips the element that shifts into slot i; lastPoint records
-	/// the point just behind the skier.
+	/// Drops the points behind the skier; lastPoint records the point just behind the skier.
 	/// </summary>
 	void FilterPointList ()
 	{
@@ -362,7 +361,7 @@ public class PointToPointMovement : MonoBehaviour {
 						lastPoint = pointList.buffer [i];
 					}
 				}
-				pointList.RemoveAt (i);
+				pointList.RemoveAt (i--);
 			}
 		}
 	}
