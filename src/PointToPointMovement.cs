@@ -299,11 +299,11 @@ public class PointToPointMovement : MonoBehaviour {
 		//jump enforcing
 		float currentAngle = Vector3.Angle (Speed, Vector3.right);
 		// Launch angles steeper than 45 degrees are rotated a quarter of the excess back toward
-		// 45. For example, at 65 degrees the vector turns by -5 degrees.
+		// 45. For example, at 65 degrees up the vector turns by -5 degrees, at 65 down by 5.
 		float optimum = 45.0f - currentAngle;
 		optimum /= 4.0f;
 		if (currentAngle > 45.0f) {
-			Speed = RotateVector (Speed, Mathf.Deg2Rad * optimum);
+			Speed = RotateVector (Speed, Mathf.Deg2Rad * optimum * Mathf.Sign (Speed.y));
 		}
 		// Slow jumps get a boost toward medium speed, scaled down further below the minimum jump
 		// speed. Only one boost coroutine runs at a time.
