@@ -180,9 +180,8 @@ public class PointToPointMovement : MonoBehaviour {
 					UpdateSpeedValue ();
 					int j = 1;
 					// Skips points that this frame's step would overshoot, but always keeps at
-					// least one.
+					// least one after the one steered to.
 					while (j < pointList.size - 1 && Vector3.Distance(mtrans.position, pointList.buffer [0]) < Speed.magnitude * Time.deltaTime) {
-						++j;
 						pointList.RemoveAt (0);
 					}
 					if (pointList.buffer [0].y > tPoints.belowPoint) {
