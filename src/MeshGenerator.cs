@@ -222,7 +222,7 @@ public class MeshGenerator : MonoBehaviour
 									terrainPoints.AddPoint (meshPoint [1]);
 
 									last = newVert.buffer[newVert.size-1];
-									while(last.x<mouseWorldPoint.x)
+									while(last.x<gCollect.x)
 									{
 										meshPoint = GetMeshCorners(newVert.buffer[newVert.size-1], last);
 										newVert.Add (meshPoint [2]);
@@ -230,7 +230,7 @@ public class MeshGenerator : MonoBehaviour
 										
 										terrainPoints.AddPoint (meshPoint [3]);
 										
-										last.x = Mathf.MoveTowards(last.x, mouseWorldPoint.x, vertexDistance);
+										last.x = Mathf.MoveTowards(last.x, gCollect.x, vertexDistance);
 									}
 
 
