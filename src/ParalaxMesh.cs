@@ -238,7 +238,7 @@ public class ParalaxMesh : ParalaxBase
 				{
 					goTrans = activeObj[i];
 				
-					activeObj.RemoveAt(i);
+					activeObj.RemoveAt(i--);
 				
 					goTrans.gameObject.SetActive(false);
 					objPool.Add(goTrans);
