@@ -257,22 +257,22 @@ public class ParalaxMesh : ParalaxBase
 	}
 	
 	/// <summary>
-	/// Walks the points until the distance begins to grow and returns the y at that point; with no
-	/// match it falls back to the newest point's y.
+	/// Walks the points until the distance begins to grow and returns the y of the point before,
+	/// the closest; with no match it falls back to the newest point's y.
 	/// </summary>
 	private float GetClosestY(float x)
 	{
 		float closest = 9999;
 		float dist = closest;
-		float y;
+		float y = lastMeshPoint.y;
 		for (int i = 0; i < points.Count; i++)
 		{
 			dist = Mathf.Abs(points[i].x - x);
-			y = points[i].y;
 			if (dist > closest)
 			{
 				return y;
 			}
+			y = points[i].y;
 			closest = dist;
 		}
 		
