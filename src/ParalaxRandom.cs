@@ -132,6 +132,7 @@ public class ParalaxRandom : ParalaxBase
 		lastMove = segments[segments.Length - 1];
 		
 		myLayer.StartLayer();
+		secondLayer.StartLayer();
 	}
 	
 	public override void StopLayer()

@@ -120,6 +120,14 @@ public class Issue4bTests
 	}
 
 	[Fact]
+	public void FarCloudsRiseWithTheNearOnesAfterALongGameOver()
+	{
+		string output = Player.Play("touch 480 200; wait 1; release; wait 8; click continue; wait 0.1; screen", seed: 4);
+
+		Assert.Matches(@"scenery farClouds: (\S+,-\S+ ?)+\n", output);
+	}
+
+	[Fact]
 	public void ARecordOutsideTheTopFiveIsNotWorthy()
 	{
 		string prefs = Player.NewPrefs("i hss_1=90000", "i hss_2=80000", "i hss_3=70000", "i hss_4=60000", "i hss_5=50000");
