@@ -50,7 +50,7 @@ public class Issue4Tests
 	{
 		// A lane change every 6 s keeps off the lane trap; the ride down from the top lane brings speed for the first zone, at 16 s.
 		string[] s = Screens("touch 480 150; wait 6; move 480 340; wait 6; move 480 150; wait 3.6; screen; wait 1.2; screen; "
-			+ "wait 0.25; screen; wait 1.5; screen; wait 1.5; screen", seed: 6);
+			+ "wait 0.25; screen; wait 1.5; screen; wait 1.5; screen", seed: 14);
 
 		Assert.Matches(@"jumpDistance: \d+", s[0]);
 		Assert.Matches(@"jumpZone x1, .*noSlope x\d+", s[1]);
@@ -62,7 +62,8 @@ public class Issue4Tests
 	[Fact]
 	public void GateIsAnnouncedAndPassedInTheAir()
 	{
-		string[] s = Screens(LowThenHigh + "screen; wait 2; screen", seed: 6);
+		// Lower first for more speed, so the jump off the rise carries through the gate.
+		string[] s = Screens("touch 480 200; move 480 60; wait 3; move 480 260; screen; wait 2; screen");
 
 		Assert.Matches(@"gateDistance: \d+", s[0]);
 		Assert.Contains("multiplier: 1\n", s[0]);
@@ -74,8 +75,8 @@ public class Issue4Tests
 	}
 
 	[Theory]
-	[InlineData(2, LowThenHigh + "wait 0.5", "multiplier: 2\n", "one-shot: gate_pass")]	// through on the slope: +1
-	[InlineData(2, LowThenHigh + "wait 2", "multiplier: 1\n", "one-shot: gate_miss")]	// missed: 2 * 2/3, rounded down
+	[InlineData(20, LowThenHigh + "wait 0.5", "multiplier: 2\n", "one-shot: gate_pass")]	// through on the slope: +1
+	[InlineData(20, LowThenHigh + "wait 2", "multiplier: 1\n", "one-shot: gate_miss")]	// missed: 2 * 2/3, rounded down
 	[InlineData(1, "touch 480 100; wait 3; move 560 470; wait 1.8", "multiplier: 1\n", "scoreInfo: +", "one-shot: gate_pass")]	// over the view
 	public void GatesCountAsTheSkierPasses(int seed, string commands, params string[] shown)
 	{
@@ -156,7 +157,7 @@ public class Issue4Tests
 	public void MagnetIsReadyAgainAfterItsCooldownOrGameOver(string meanwhile, bool ready)
 	{
 		string prefs = Player.NewPrefs("i magnet_level=6");
-		string screen = Screens("touch 480 300; wait 1; click magnet; wait 1; " + meanwhile + "; click magnet; screen", 2, prefs)[0];
+		string screen = Screens("touch 480 300; wait 1; click magnet; wait 1; " + meanwhile + "; click magnet; screen", 4, prefs)[0];
 
 		Assert.Equal(ready, screen.Contains("magnetTime: 10\n"));
 	}

@@ -29,9 +29,9 @@ public class Issue4bTests
 	[Fact]
 	public void ASkierKilledAtSpeedStillFallsOutOfTheRun()
 	{
-		// By 25 s this skier has hit a barrier at about 46 km/h and flies on while the camera stops.
+		// By 25 s this skier has hit a barrier at about 36 km/h and flies on while the camera stops.
 		string[] s = Player.Play("touch 480 200; fps 10; wait 6; move 480 340; wait 6; move 480 120; wait 6; move 480 260; wait 6; "
-			+ "move 480 340; wait 1; screen; wait 2; screen", seed: 68).Split("panel: ");
+			+ "move 480 340; wait 1; screen; wait 2; screen", seed: 43).Split("panel: ");
 
 		Assert.StartsWith("game\n", s[1]);
 		Assert.DoesNotContain("skier: x=", s[1]);
@@ -57,7 +57,7 @@ public class Issue4bTests
 	{
 		// Lane changes every 8 s carry this skier through 34 s; the finger still draws at its height after the halving.
 		string[] s = Player.Play("touch 480 150; fps 10; wait 2; screen; wait 6; move 480 300; wait 8; move 480 150; wait 8; "
-			+ "move 480 300; wait 8; move 480 150; wait 2; screen; fps 60; click pause; click options; screen", seed: 13).Split("panel: ");
+			+ "move 480 300; wait 8; move 480 150; wait 2; screen; fps 60; click pause; click options; screen", seed: 2).Split("panel: ");
 
 		Assert.True(Number(s[1], @"particles: snowTop (\d+)/s") > 150);
 		Assert.DoesNotContain("resolution", s[1]);
@@ -74,7 +74,7 @@ public class Issue4bTests
 		string prefs = Player.NewPrefs("s head=ski_0005_hat_red");
 		string[] s = Player.Play("click menu; click options; click cloak; click back; click play; touch 480 300; wait 1.5; "
 			+ "move 480 280; wait 0.2; move 480 260; wait 0.2; move 480 240; wait 0.2; move 480 220; wait 0.2; "
-			+ "move 480 200; wait 0.2; screen; release; wait 0.2; screen", prefs).Split("panel: ");
+			+ "move 480 200; wait 0.25; screen; release; wait 0.2; screen", prefs).Split("panel: ");
 
 		Assert.Matches(@"sprites: cloakPart x4, .*pointerMark x1, .*ski_0005_hat_red x1, .*skier x1", s[1]);
 		Assert.True(Number(s[1], @"skier tilt: (-?\d+) degrees") < 0);

@@ -224,8 +224,8 @@ public class Issue6Tests
 	[Fact]
 	public void BetterSkisRunFaster()
 	{
-		string slow = Player.Play("touch 480 200; wait 4; screen", Player.NewPrefs("i ski_level=1"));
-		string fast = Player.Play("touch 480 200; wait 4; screen", Player.NewPrefs("i ski_level=11"));
+		string slow = Player.Play("touch 420 200; wait 4; screen", Player.NewPrefs("i ski_level=1"));
+		string fast = Player.Play("touch 420 200; wait 4; screen", Player.NewPrefs("i ski_level=11"));
 
 		Assert.True(Speed(fast) > Speed(slow) + 1);
 	}
