@@ -100,6 +100,22 @@ public class Issue4bTests
 	}
 
 	[Fact]
+	public void PropsOfARunAfterAGameOverStayWhereTheyStand()
+	{
+		// Every prop in view is still there a quarter second later, moved back by the skier's way.
+		string[] s = Player.Play("touch 480 200; wait 3; release; wait 4; click continue; wait 2; touch 480 200"
+			+ string.Concat(Enumerable.Repeat("; wait 0.25; screen", 28))).Split("panel: game").Skip(1).ToArray();
+
+		Assert.Equal(28, s.Length);
+		for (int i = 1; i < s.Length; i++)
+		{
+			float way = Number(s[i], @"skier: x=(\S+)") - Number(s[i - 1], @"skier: x=(\S+)");
+			foreach (float x in Props(s[i - 1]).Where(x => x - way > -8))
+				Assert.Contains(Props(s[i]), y => System.Math.Abs(x - way - y) < 0.25);
+		}
+	}
+
+	[Fact]
 	public void CloudsDriftAtTheirLayersPaceOnce()
 	{
 		string[] s = Player.Play("wait 1.5; screen; wait 2; screen").Split("panel: ");
@@ -156,6 +172,12 @@ public class Issue4bTests
 
 		Assert.DoesNotContain("Exception", output);
 		Assert.Matches(@"scenery slopeProps: \S+", output);
+	}
+
+	static float[] Props(string screen)
+	{
+		return Regex.Match(screen, @"scenery slopeProps: (.*)").Groups[1].Value.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)
+			.Select(p => float.Parse(p.Split(',')[0], CultureInfo.InvariantCulture)).ToArray();
 	}
 
 	static float Number(string screen, string pattern)
