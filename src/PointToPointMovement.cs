@@ -180,9 +180,8 @@ public class PointToPointMovement : MonoBehaviour {
 					UpdateSpeedValue ();
 					int j = 1;
 					// Skips points that this frame's step would overshoot, but always keeps at
-					// least one.
+					// least one after the one steered to.
 					while (j < pointList.size - 1 && Vector3.Distance(mtrans.position, pointList.buffer [0]) < Speed.magnitude * Time.deltaTime) {
-						++j;
 						pointList.RemoveAt (0);
 					}
 					if (pointList.buffer [0].y > tPoints.belowPoint) {
@@ -299,11 +298,11 @@ public class PointToPointMovement : MonoBehaviour {
 		//jump enforcing
 		float currentAngle = Vector3.Angle (Speed, Vector3.right);
 		// Launch angles steeper than 45 degrees are rotated a quarter of the excess back toward
-		// 45. For example, at 65 degrees the vector turns by -5 degrees.
+		// 45. For example, at 65 degrees up the vector turns by -5 degrees, at 65 down by 5.
 		float optimum = 45.0f - currentAngle;
 		optimum /= 4.0f;
 		if (currentAngle > 45.0f) {
-			Speed = RotateVector (Speed, Mathf.Deg2Rad * optimum);
+			Speed = RotateVector (Speed, Mathf.Deg2Rad * optimum * Mathf.Sign (Speed.y));
 		}
 		// Slow jumps get a boost toward medium speed, scaled down further below the minimum jump
 		// speed. Only one boost coroutine runs at a time.
@@ -342,7 +341,7 @@ public class PointToPointMovement : MonoBehaviour {
 		Vector3 magnitudeLeft = target - Speed;
 		while (magnitudeLeft.magnitude > 0) {
 			Speed += magnitudeLeft * Time.deltaTime * 2f;
-			magnitudeLeft = Vector3.MoveTowards(magnitudeLeft, Vector3.zero, magnitudeLeft.magnitude * Time.deltaTime);
+			magnitudeLeft = Vector3.MoveTowards(magnitudeLeft, Vector3.zero, magnitudeLeft.magnitude * Time.deltaTime * 2f);
 			yield return new WaitForEndOfFrame();
 			yield return new WaitForEndOfFrame();
 		}
@@ -350,8 +349,7 @@ public class PointToPointMovement : MonoBehaviour {
 	#endregion
 
 	/// <summary>
-	/// Removing while indexing forward skips the element that shifts into slot i; lastPoint records
-	/// the point just behind the skier.
+	/// Drops the points behind the skier; lastPoint records the point just behind the skier.
 	/// </summary>
 	void FilterPointList ()
 	{
@@ -362,7 +360,7 @@ public class PointToPointMovement : MonoBehaviour {
 						lastPoint = pointList.buffer [i];
 					}
 				}
-				pointList.RemoveAt (i);
+				pointList.RemoveAt (i--);
 			}
 		}
 	}
@@ -432,13 +430,12 @@ public class PointToPointMovement : MonoBehaviour {
 	Vector3 UpcomingDirection (Vector3 refPos)
 	{
 		Vector3 final = Vector3.zero;
-		// Averages up to 10 lookahead points, relative to refPos. The divisor i + 1 is one more
-		// than the count actually summed.
+		// Averages up to 10 lookahead points, relative to refPos.
 		for (int i = 0; i < lPsize; ++i) {
 			if (pointList.size > i)
 				final += pointList.buffer [i];
 			else {
-				final /= (i + 1);
+				final /= i;
 				final -= refPos;
 				return final.normalized;
 			}
@@ -452,8 +449,8 @@ public class PointToPointMovement : MonoBehaviour {
 	{
 		// Shifts the history one slot so index 0 always holds the newest point; the size caps at
 		// lPsize.
-		if (prevPointssize > 1) {
-			for (int i = prevPointssize - 1; i > 0; --i) {
+		if (prevPointssize > 0) {
+			for (int i = prevPointssize < lPsize ? prevPointssize : lPsize - 1; i > 0; --i) {
 				prevPoints [i] = prevPoints [i - 1];
 			}
 		}
