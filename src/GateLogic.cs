@@ -53,7 +53,8 @@ public abstract class GateLogic : MonoBehaviour {
 		activeArrowHelper = true;
 
 
-		// Only x is set, so the entry point is the right screen edge at screen y 0 and depth 0.
+		// The entry point is the right screen edge at the gate's height and depth 0, as Update
+		// measures cDist, so distPercent starts at 0.
 		screenEntryPoint.x = Screen.width;
 		worldEntryPoint = mainCamera.ScreenToWorldPoint(screenEntryPoint);
 		worldEntryPoint.y = mTrans.position.y;

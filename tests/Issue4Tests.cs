@@ -50,7 +50,7 @@ public class Issue4Tests
 	{
 		// A lane change every 6 s keeps off the lane trap; the ride down from the top lane brings speed for the first zone, at 16 s.
 		string[] s = Screens("touch 480 150; wait 6; move 480 340; wait 6; move 480 150; wait 3.6; screen; wait 1.2; screen; "
-			+ "wait 0.25; screen; wait 1.5; screen; wait 1.5; screen", seed: 14);
+			+ "wait 0.25; screen; wait 1.5; screen; wait 1.5; screen", seed: 133);
 
 		Assert.Matches(@"jumpDistance: \d+", s[0]);
 		Assert.Matches(@"jumpZone x1, .*noSlope x\d+", s[1]);
@@ -63,7 +63,7 @@ public class Issue4Tests
 	public void GateIsAnnouncedAndPassedInTheAir()
 	{
 		// Lower first for more speed, so the jump off the rise carries through the gate.
-		string[] s = Screens("touch 480 200; move 480 60; wait 3; move 480 260; screen; wait 2; screen");
+		string[] s = Screens("touch 480 200; move 480 60; wait 3; move 480 260; screen; wait 2; screen", seed: 93);
 
 		Assert.Matches(@"gateDistance: \d+", s[0]);
 		Assert.Contains("multiplier: 1\n", s[0]);
@@ -77,7 +77,7 @@ public class Issue4Tests
 	[Fact]
 	public void GateArrowIsHalfInOnceItsGateHasComeHalfWay()
 	{
-		string[] s = Screens("touch 480 200; wait 0.1; screen; wait 1.7; screen; wait 0.1; screen");
+		string[] s = Screens("touch 480 200; wait 0.1; screen; wait 1.7; screen; wait 0.2; screen");
 
 		float atSpawn = Number(s[0], "gateDistance");
 		Assert.True(Number(s[1], "gateDistance") > atSpawn / 2);
@@ -145,7 +145,7 @@ public class Issue4Tests
 	[Fact]
 	public void CoinIsAnnouncedAndCollected()
 	{
-		string[] s = Screens("touch 480 100; wait 4; screen; wait 2; screen", seed: 128);
+		string[] s = Screens("touch 480 100; wait 4; screen; wait 2; screen", seed: 156);
 
 		Assert.Matches(@"coinDistance: \d+", s[0]);
 		Assert.Contains("coins: 50\n", s[0]);

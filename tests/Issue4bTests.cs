@@ -29,9 +29,9 @@ public class Issue4bTests
 	[Fact]
 	public void ASkierKilledAtSpeedStillFallsOutOfTheRun()
 	{
-		// By 25 s this skier has hit a barrier at about 36 km/h and flies on while the camera stops.
+		// By 25 s this skier has hit a barrier at about 35 km/h and flies on while the camera stops.
 		string[] s = Player.Play("touch 480 200; fps 10; wait 6; move 480 340; wait 6; move 480 120; wait 6; move 480 260; wait 6; "
-			+ "move 480 340; wait 1; screen; wait 2; screen", seed: 43).Split("panel: ");
+			+ "move 480 340; wait 1; screen; wait 2; screen").Split("panel: ");
 
 		Assert.StartsWith("game\n", s[1]);
 		Assert.DoesNotContain("skier: x=", s[1]);

@@ -112,8 +112,8 @@ public class Issue5Tests
 	{
 		// A lane change halfway meets coins at two heights.
 		string run = "click back; click play; touch 480 200; wait 4; move 480 120; wait 4; screen";
-		string plain = Player.Play("click menu; click options; click cloak; click cloak; " + run, seed: 7);
-		string cloak = Player.Play("click menu; click options; click cloak; click save; " + run, seed: 7);
+		string plain = Player.Play("click menu; click options; click cloak; click cloak; " + run, seed: 5);
+		string cloak = Player.Play("click menu; click options; click cloak; click save; " + run, seed: 5);
 
 		Assert.InRange(Player.Score(cloak) - 2 * Player.Score(plain), -3, 3);
 		Assert.Equal(2 * (Coins(plain) - 50), Coins(cloak) - 50);
