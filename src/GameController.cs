@@ -277,6 +277,7 @@ public class GameController : MonoBehaviour
 		// gameStarted stays set for this short wait, so a touch in the meantime cannot start
 		// another run.
 		yield return new WaitForSeconds(0.1f);
+		transform.position = Vector3.zero;
 		gameStarted = false;
 		MeshBlocker.instance.StartGen();
 		ParalaxManager.MeshLayer.StartLayer();

@@ -166,11 +166,14 @@ public class Issue4bTests
 	}
 
 	[Fact]
-	public void ARunAfterRestartingFromPauseStillSetsProps()
+	public void ARunAfterRestartingFromPauseStartsAfreshAndStillSetsProps()
 	{
-		string output = Player.Play("touch 480 200; wait 2; click pause; click restart; release; wait 2; touch 480 200; wait 12; screen");
+		string output = Player.Play("touch 480 200; wait 1; screen; wait 1; click pause; click restart; release; wait 2; "
+			+ "touch 480 200; wait 1; screen; wait 11; screen");
 
 		Assert.DoesNotContain("Exception", output);
+		MatchCollection skier = Regex.Matches(output, "skier: x=.*");
+		Assert.Equal(skier[0].Value, skier[1].Value);	// the world is back where the first run began
 		Assert.Matches(@"scenery slopeProps: \S+", output);
 	}
 
