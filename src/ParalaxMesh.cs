@@ -101,7 +101,7 @@ public class ParalaxMesh : ParalaxBase
 			// A point 200 pixels left of the screen; props past its x are recycled, and mesh
 			// points below its y are not spawned on.
 			edge = mainCamera.ScreenToWorldPoint(Vector3.left * 200f);
-			if (GameController.OnTouch)
+			if (GameController.OnTouch && isActive)
 			{
 				// After a touch begins, spawning restarts from the newest mesh point instead of
 				// filling the gap behind it.

@@ -27,6 +27,16 @@ public class Issue4bTests
 	}
 
 	[Fact]
+	public void AStoppedSlopeSetsNoMorePropsWhileTheFingerIsStillDown()
+	{
+		// The second run ends on a gate's barrier at about 7.5 s, the finger still down.
+		string output = Player.Play("touch 480 200; wait 10; release; wait 3; click continue; wait 1.5; touch 480 200; wait 9; screen", seed: 8);
+
+		Assert.Contains("panel: gameOver", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
 	public void ASkierKilledAtSpeedStillFallsOutOfTheRun()
 	{
 		// By 25 s this skier has hit a barrier at about 35 km/h and flies on while the camera stops.
