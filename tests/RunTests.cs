@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The run: drawing the slope, riding and jumping, jump zones, gates, coins and the magnet.</summary>
-public class Issue4Tests
+public class RunTests
 {
 	// Finger low for 3 s, then higher: the skier rides down, then up, past the first gates.
 	const string LowThenHigh = "touch 480 200; move 480 110; wait 3; move 480 260; ";

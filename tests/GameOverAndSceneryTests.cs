@@ -4,9 +4,9 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Issue 4, jobs 7 to 11: death and game over, the lane trap, snow and frame rate, what
-/// follows the skier, and the scenery.</summary>
-public class Issue4bTests
+/// <summary>Death and game over, the lane trap, snow and frame rate, what follows the skier, and the
+/// scenery.</summary>
+public class GameOverAndSceneryTests
 {
 	[Fact]
 	public void FallingEndsTheRunThenContinueLeadsToAFreshRun()

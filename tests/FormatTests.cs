@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>The number formats the screens show.</summary>
-public class RulesTests
+public class FormatTests
 {
 	[Theory]
 	[InlineData(0, "")]

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The screens around the run: pause, back key, menus, help, options, high scores, quit, sound.</summary>
-public class Issue5Tests
+public class ScreenTests
 {
 	const string Die = "touch 480 200; wait 1; release; wait 6";
 

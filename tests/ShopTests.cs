@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>The shop: outfit lists, preview, buying, upgrades, info, pages and what is kept.</summary>
-public class Issue6Tests
+public class ShopTests
 {
 	const string Shop = "click menu; click shop; ";
 
