@@ -85,13 +85,13 @@ public class ShopAction : MonoBehaviour {
 			case FocusItem.Jacket:
 			{
 				SavedConfig.instance.jacketSlot = itemName;
-				// The jacket also sets both sleeves. The left-sleeve name (itemNameSec) is stored
-				// in the right slot and vice versa.
+				// The jacket also sets both sleeves: itemNameSec goes to the right (front) slot and
+				// itemNameThird to the left (back) slot.
 				int jacketIndex = ShopContent.instance.jacketItems.FindIndex(x => x.itemName.Equals(itemName));
-				string sleeveLeftFinal = ShopContent.instance.jacketItems[jacketIndex].itemNameSec;
-				string sleeveRightFinal = ShopContent.instance.jacketItems[jacketIndex].itemNameThird;
-				SavedConfig.instance.sleeveRightSlot = sleeveLeftFinal;
-				SavedConfig.instance.sleeveLeftSlot = sleeveRightFinal;
+				string sleeveRightFinal = ShopContent.instance.jacketItems[jacketIndex].itemNameSec;
+				string sleeveLeftFinal = ShopContent.instance.jacketItems[jacketIndex].itemNameThird;
+				SavedConfig.instance.sleeveRightSlot = sleeveRightFinal;
+				SavedConfig.instance.sleeveLeftSlot = sleeveLeftFinal;
 				SavedConfig.instance.unlockedStatus[itemName] = true;
 				break;
 			}
