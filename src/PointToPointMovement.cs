@@ -440,7 +440,7 @@ public class PointToPointMovement : MonoBehaviour {
 				return final.normalized;
 			}
 		}
-		final /= 10.0f;
+		final /= lPsize;
 		final -= refPos;
 		return final.normalized;
 	}
