@@ -363,8 +363,7 @@ public class MeshGenerator : MonoBehaviour
 				mesh.Clear ();
 				mesh.MarkDynamic ();
 				
-				// newUv can be longer when the vertex count is odd, and a Mesh needs equal uv and
-				// vertex counts.
+				// A Mesh needs equal uv and vertex counts.
 				if (newUv.size > newVert.size)
 					newUv.size = newVert.size;
 				
@@ -433,7 +432,7 @@ public class MeshGenerator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Surface vertices below the view stand in as the newest point so gap bridges don't pull the
+	/// The new point stands in for surface vertices below the view, so gap bridges don't pull the
 	/// average down.
 	/// </summary>
 	void UpdateAvgQueue ()

@@ -46,7 +46,7 @@ public class MultiplierGate : GateLogic
 
 	protected override void OnMissAboveEvent ()
 	{
-		// Passing fully over the gate's top counts like an air pass, without raising the
+		// Passing at or above the top of the screen counts like an air pass, without raising the
 		// multiplier.
 		if (mTarget.position.y >= worldTopPoint.y)
 		{

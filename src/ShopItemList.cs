@@ -74,7 +74,7 @@ public class ShopItemList : ShopList {
 	protected override void CheckUnlockStatus ()
 	{
 		// unlockedStatus must hold an entry for every name in realNames; phase 1 marks unlocked
-		// and phase 2 locked.
+		// and phase 2 (available) the rest.
 		unlockstatus_I.spriteName =  MathConstants.unlockPhases[(bool)SavedConfig.instance.unlockedStatus[selectedSprites[0]] == true ?  1: 2];
 		unlockstatus_II.spriteName = MathConstants.unlockPhases[(bool)SavedConfig.instance.unlockedStatus[selectedSprites[1]] == true ?  1: 2];
 		unlockstatus_III.spriteName= MathConstants.unlockPhases[(bool)SavedConfig.instance.unlockedStatus[selectedSprites[2]] == true ?  1: 2];

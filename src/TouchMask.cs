@@ -36,7 +36,7 @@ public class TouchMask : MonoBehaviour {
 	}
 
 	void Update() {
-		// A press from NGUI sets preventStart and skips game touch detection until the next press.
+		// While preventStart is set, game touch detection is skipped until the next NGUI press clears it.
 		if(Input.touchCount > 0 && !preventStart) {
 			if(uiCamera == null)
 				uiCamera = UI.instance.uiCamera;
