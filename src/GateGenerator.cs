@@ -59,7 +59,7 @@ public class GateGenerator : MonoBehaviour
 	Transform playerRef;
 	bool generationIsActive;
 	bool forceDisruption;
-	float height;
+	float forcedHeight;
 	#region Height Generation Related Variables
 	/// <summary>
 	/// Budgets for the top, middle and bottom height bands; choosing a band spends 0.33 of its
@@ -300,15 +300,15 @@ public class GateGenerator : MonoBehaviour
 		{
 			// A forced disruption gate uses the requested height, clamped so the whole gate stays
 			// on screen.
-			if (this.height < minHeight + height / 2f)
+			if (forcedHeight < minHeight + height / 2f)
 			{
-				this.height = minHeight + height / 2f;
+				forcedHeight = minHeight + height / 2f;
 			}
-			else if (this.height > maxHeight - height / 2f)
+			else if (forcedHeight > maxHeight - height / 2f)
 			{
-				this.height = maxHeight - height / 2f;
+				forcedHeight = maxHeight - height / 2f;
 			}
-			position.y = this.height;
+			position.y = forcedHeight;
 		}
 		if (Vector3.Distance(position, MeshBlocker.instance.nextPoint) > minDistanceBeetween)
 		{
@@ -486,7 +486,7 @@ public class GateGenerator : MonoBehaviour
 	/// </summary>
 	public void ForceDisruption(float tHeight)
 	{
-		height = tHeight;
+		forcedHeight = tHeight;
 		forceDisruption = true;
 	}
 }
