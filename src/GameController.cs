@@ -269,7 +269,7 @@ public class GameController : MonoBehaviour
 		CoinGenerator.Instance.ClearCoins();
 
 		snowSystemTop.startSpeed = snowSystemRight.startSpeed = 0;
-		snowSystemTop.emissionRate = snowSystemRight.emissionRate = 150;
+		snowSystemTop.emissionRate = snowSystemRight.emissionRate = minParticles;
 
 		snowSystemTop.Play();
 		snowSystemRight.Play();
@@ -301,15 +301,15 @@ public class GameController : MonoBehaviour
 		// The step sizes are fixed from the delta time of the first frame and are not worked out
 		// again on later frames.
 		float speedRate = snowSystemTop.startSpeed * Time.deltaTime * 2;
-		float emisRate = (snowSystemTop.emissionRate - 150) * Time.deltaTime * 2;
+		float emisRate = (snowSystemTop.emissionRate - minParticles) * Time.deltaTime * 2;
 		while (t > 0)
 		{
 			snowSystemTop.startSpeed = snowSystemRight.startSpeed = Mathf.MoveTowards(snowSystemRight.startSpeed, 0, speedRate);
-			snowSystemTop.emissionRate = snowSystemRight.emissionRate = Mathf.MoveTowards(snowSystemRight.emissionRate, 150, emisRate);
+			snowSystemTop.emissionRate = snowSystemRight.emissionRate = Mathf.MoveTowards(snowSystemRight.emissionRate, minParticles, emisRate);
 			t -= Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
 		snowSystemTop.startSpeed = snowSystemRight.startSpeed = 0;
-		snowSystemTop.emissionRate = snowSystemRight.emissionRate = 150;
+		snowSystemTop.emissionRate = snowSystemRight.emissionRate = minParticles;
 	}
 }
