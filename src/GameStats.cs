@@ -33,37 +33,36 @@ public class GameStats : MonoBehaviour
 	/// </summary>
 	public static string FormatScore(int score)
 	{
-		string format, m, p, s, d;
+		string m, p, s, d;
 
-		float target = score % 1000;
+		float units = score % 1000;
 		score /= 1000;
-		float target2 = score % 1000;
+		float thousands = score % 1000;
 		score /= 1000;
-		float target3 = score % 1000;
+		float millions = score % 1000;
 		score /= 1000;
-		float target4 = score % 1000;
+		float billions = score % 1000;
 
-		m = target4 > 0 ? target4.ToString() + '.' : string.Empty;
-		p = target3 > 0 || m != string.Empty ? target3.ToString() + '.' : string.Empty;
-		if (target4 > 0)
+		m = billions > 0 ? billions.ToString() + '.' : string.Empty;
+		p = millions > 0 || m != string.Empty ? millions.ToString() + '.' : string.Empty;
+		if (billions > 0)
 		{
-			p = target3 < 100 ? '0' + p : p;
-			p = target3 < 10 ? '0' + p : p;
+			p = millions < 100 ? '0' + p : p;
+			p = millions < 10 ? '0' + p : p;
 		}
-		s = target2 > 0 || p != string.Empty ? target2.ToString() + '.' : string.Empty;
+		s = thousands > 0 || p != string.Empty ? thousands.ToString() + '.' : string.Empty;
 		if (p != string.Empty)
 		{
-			s = target2 < 100 ? '0' + s : s;
-			s = target2 < 10 ? '0' + s : s;
+			s = thousands < 100 ? '0' + s : s;
+			s = thousands < 10 ? '0' + s : s;
 		}
-		d = target > 0 || s != string.Empty ? target.ToString() : string.Empty;
+		d = units > 0 || s != string.Empty ? units.ToString() : string.Empty;
 		if (s != string.Empty)
 		{
-			d = target < 100 ? '0' + d : d;
-			d = target < 10 ? '0' + d : d;
+			d = units < 100 ? '0' + d : d;
+			d = units < 10 ? '0' + d : d;
 		}
-		format = m + p + s + d;
-		return format;
+		return m + p + s + d;
 	}
 	#endregion
 
