@@ -7,7 +7,7 @@ public class HighScoreRecord : System.IComparable {
 	public int time;
 
 	/// <summary>
-	/// Sorts by descending score, so List.Sort puts the best score first. A null slot sorts after
+	/// Sorts by descending score, so List.Sort puts the best score first. A null slot sorts before
 	/// real records.
 	/// </summary>
 	public int CompareTo(object obj)  { 
