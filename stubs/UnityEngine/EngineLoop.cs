@@ -373,7 +373,7 @@ namespace UnityEngine
 				Scheduler.Start(mb, routine, m.Name);
 		}
 
-		// Picks the overload that fits the argument; false when the script has no such method.
+		// Picks the overload that fits the argument; null when the script has no such method.
 		static MethodInfo Pick(MonoBehaviour mb, string name, object value, out object[] args) {
 			MethodInfo none = null, one = null;
 			foreach (MethodInfo m in Find(mb.GetType(), name)) {
