@@ -94,7 +94,6 @@ namespace UnityEngine
 			return s == null ? null : s.clip;
 		}
 
-		public bool isPlaying { get { return current != null; } }
 
 		public bool Play() { return defaultClip != null && Play(defaultClip.name); }
 		public bool Play(string name) {

@@ -49,7 +49,6 @@ namespace UnityEngine
 			playing = false;
 			playTime = 0f;
 		}
-		public void Pause() { playing = false; }
 
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) {

@@ -19,20 +19,13 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		internal override string GetName() { return go != null ? go.name : base.GetName(); }
 		internal override void SetName(string value) { if (go != null) go.name = value; else base.SetName(value); }
 
 		public bool CompareTag(string t) { return go.tag == t; }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 
 		public Animation animation { get { return go.animation; } }
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
@@ -88,7 +81,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() { Scheduler.StopAll(this); }
 
 		public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
 	}
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public const float Infinity = float.PositiveInfinity;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Acos(float f) { return (float)Math.Acos(f); }
@@ -113,8 +112,6 @@ namespace UnityEngine
 			return current + d / m * maxDistanceDelta;
 		}
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
-		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -169,7 +166,6 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { c = center; ext = size * 0.5f; }
 
-		public Vector3 center { get { return c; } }
 		public Vector3 size { get { return ext * 2f; } }
 		public Vector3 min { get { return c - ext; } }
 		public Vector3 max { get { return c + ext; } }
@@ -185,7 +181,6 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return o; } }
 		public Vector3 direction { get { return d; } }
-		public Vector3 GetPoint(float distance) { return o + d * distance; }
 
 		public override string ToString() { return "Origin: " + o + ", Dir: " + d; }
 	}

@@ -33,7 +33,6 @@ namespace UnityEngine
 		}
 
 		public static void Destroy(Object obj) { EngineLoop.ScheduleDestroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { EngineLoop.ScheduleDestroy(obj, t); }
 
 		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 

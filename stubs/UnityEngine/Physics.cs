@@ -91,12 +91,9 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		internal Vector3 hitPoint;
 		internal Collider hitCollider;
 
-		public Vector3 point { get { return hitPoint; } }
 		public Collider collider { get { return hitCollider; } }
-		public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }
 	}
 
 	public struct RaycastHit2D
@@ -116,7 +113,6 @@ namespace UnityEngine
 		internal const int DefaultRaycastLayers = ~(1 << 2);	// all but the "Ignore Raycast" layer (2)
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
 
 		// Nearest active box hit; a box containing the ray's origin is not hit, as in Unity. On equal
 		// distances the collider created last wins.
@@ -144,7 +140,6 @@ namespace UnityEngine
 				if (dist <= best) {
 					best = dist;
 					hitInfo.hitCollider = box;
-					hitInfo.hitPoint = ray.GetPoint(dist);
 				}
 			}
 			return hitInfo.hitCollider != null;
@@ -173,7 +168,6 @@ namespace UnityEngine
 		internal static readonly Dictionary<long, KeyValuePair<Collider2D, Collider2D>> contacts = new Dictionary<long, KeyValuePair<Collider2D, Collider2D>>();
 
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
 
 		// Nearest hit among active 2D colliders (triggers included); a box containing the origin is hit at it.
 		static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
